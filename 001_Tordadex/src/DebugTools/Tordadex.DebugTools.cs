@@ -1,0 +1,108 @@
+using System.Threading;
+using System.Windows.Forms;
+using Tordadex.Extensions;
+using Tordadex.IO;
+using Tordadex.Numerics;
+
+namespace Tordadex.DebugTools
+{
+    /// <summary>
+    /// A background thread that calls Application.DoEvents every Distance seconds, so that queued
+    /// window messages keep being processed while the program is busy.
+    /// </summary>
+    public static class Undeadlocker
+    {
+        private static Thread thread;
+        private static DebugConsoleHelper helper;
+        private static bool alert;
+        private static int distance;
+
+        public static DebugConsoleHelper ConsoleHelper
+        {
+            get
+            {
+                return helper;
+            }
+            // Assigning null throws NullReferenceException here, because the name is set on the
+            // new value. Logging stays off only while the helper is the null it starts as.
+            set
+            {
+                (helper = value).FunctionName = "UDL";
+            }
+        }
+
+        public static bool Alert
+        {
+            get
+            {
+                return alert;
+            }
+            set
+            {
+                alert = value;
+            }
+        }
+
+        public static int Distance
+        {
+            get
+            {
+                return distance;
+            }
+            set
+            {
+                distance = value;
+            }
+        }
+
+        static Undeadlocker()
+        {
+            // The thread is created once when the class is first used. A Thread can be started
+            // only once, so after Stop aborts it, Start cannot run it again.
+            thread = new Thread
+            (new ThreadStart(delegate
+            {
+                while (true)
+                {
+                    // Distance is read at the start of each wait, so a change takes effect on the
+                    // next cycle. A value of 0 or less turns this into a busy loop with no pause.
+                    for (int i = 0; i < distance; i++)
+                    {
+                        Thread.Sleep(1000);
+                    }
+                    Application.DoEvents();
+                    if (alert)
+                        _write("DoEventsが実行されました。");
+                }
+            }));
+            helper = null;
+            alert = false;
+            distance = 5;
+        }
+
+        private static void _write(string message)
+        {
+            if (helper == null)
+                return;
+            helper.WriteLine(message);
+        }
+
+        public static void Start()
+        {
+            _write("UndeadLockerを開始します。");
+            // Calling Start twice is harmless because a running thread only causes a log line.
+            if(thread.IsAlive)
+            {
+                _write("UndeadLockerはすでに開始されています。");
+                return;
+            }
+            thread.Start();
+        }
+
+        public static void Stop()
+        {
+            _write("UndeadLockerを停止します。");
+            thread.Abort();
+        }
+    }
+}
