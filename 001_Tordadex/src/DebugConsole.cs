@@ -323,9 +323,8 @@ namespace Tordadex
                 {
                     if (lineBuildStr.Length != 0)
                     {
-                        // Removes one trailing character after a wrap at the end of a line;
-                        // newLine is two characters, so only its last character is removed.
-                        lineBuildStr = lineBuildStr.Substring(0, lineBuildStr.Length - 1);
+                        // Removes the NewLine added by a wrap at the very end of the line.
+                        lineBuildStr = lineBuildStr.Substring(0, lineBuildStr.Length - NewLine.Length);
                     }
                     else
                     {
@@ -444,8 +443,7 @@ namespace Tordadex
             appendInfo("Assembly   = " + AssemblyInformationUtility.EntryAssemblyInformation.FullName);
             appendInfo("Version    = " + AssemblyInformationUtility.EntryAssemblyInformation.GetVersion().ToStringWithNeutralInfo(" (Disabled)"));
             appendInfo("TargetCLR  = " + AssemblyInformationUtility.EntryAssemblyInformation.GetTargetRuntimeVersion().ToString());
-            // Both lines report the target runtime; the running CLR version is not queried.
-            appendInfo("CurrentCLR = " + AssemblyInformationUtility.EntryAssemblyInformation.GetTargetRuntimeVersion().ToString());
+            appendInfo("CurrentCLR = " + AssemblyInformationUtility.EntryAssemblyInformation.GetCurrentRuntimeVersion().ToString());
             appendInfo("Path       = {");
             appendInfo(AssemblyInformationUtility.EntryAssemblyInformation.Path);
             appendInfo("}");
@@ -513,7 +511,7 @@ namespace Tordadex
             appendInfo("Assembly   = " + AssemblyInformationUtility.LibraryInformation.FullName);
             appendInfo("Version    = " + AssemblyInformationUtility.LibraryInformation.GetVersion().ToStringWithNeutralInfo(" (Disabled)"));
             appendInfo("TargetCLR  = " + AssemblyInformationUtility.LibraryInformation.GetTargetRuntimeVersion().ToString());
-            appendInfo("CurrentCLR = " + AssemblyInformationUtility.LibraryInformation.GetTargetRuntimeVersion().ToString());
+            appendInfo("CurrentCLR = " + AssemblyInformationUtility.LibraryInformation.GetCurrentRuntimeVersion().ToString());
             appendInfo("Path       = {");
             appendInfo(AssemblyInformationUtility.LibraryInformation.Path);
             appendInfo("}");

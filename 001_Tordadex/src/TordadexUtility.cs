@@ -228,10 +228,9 @@ namespace Tordadex
                 writers = new TextWriter[] { };
             }
 
-            Initialize(data.SoftwareName, data.SoftwareSupportUrl, writers);
-            // Set after Initialize has printed the banner, so the banner shows MetaFile as
-            // "invalid" even when a file was loaded.
+            // Set before Initialize prints the banner, so the banner shows the loaded file.
             applicationMetaFilePath = data.MetaFilePath;
+            Initialize(data.SoftwareName, data.SoftwareSupportUrl, writers);
         }
         #endregion
         #endregion

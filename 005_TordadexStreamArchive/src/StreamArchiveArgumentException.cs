@@ -1,6 +1,5 @@
 using System;
 
-using Tordadex.Helpers;
 using Tordadex;
 
 namespace Tordadex.StreamArchive

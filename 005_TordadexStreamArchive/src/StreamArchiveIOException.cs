@@ -1,7 +1,6 @@
 using System;
 
 using Tordadex.IO;
-using Tordadex.Helpers;
 using Tordadex;
 
 namespace Tordadex.StreamArchive

@@ -1,8 +1,6 @@
 using System.Threading;
 using System.Windows.Forms;
-using Tordadex.Extensions;
 using Tordadex.IO;
-using Tordadex.Numerics;
 
 namespace Tordadex.DebugTools
 {

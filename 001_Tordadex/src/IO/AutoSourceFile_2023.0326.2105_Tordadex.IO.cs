@@ -1,4 +1,4 @@
-namespace Tordadex.IO{using System;using System.Collections.Generic;using System.Windows.Forms;using System.Drawing;using System.Text;using System.Text.RegularExpressions;using System.IO;using System.Collections.Specialized;using System.Net;using System.Linq;using System.Runtime.InteropServices;using Tordadex;using Tordadex.UI;using Tordadex.Data;using Tordadex.TimeProcessing;using Tordadex.ExElements;
+namespace Tordadex.IO{using System;using System.Collections.Generic;using System.Windows.Forms;using System.Drawing;using System.Text;using System.Text.RegularExpressions;using System.IO;using System.Collections.Specialized;using System.Net;using System.Linq;using System.Runtime.InteropServices;using Tordadex;using Tordadex.ExElements;
 /// <summary>
 /// Converts numbers and strings to bytes in the chosen byte order and encoding, and saves and loads
 /// string arrays and string-to-string tables in a headed, length-checked binary format. One scratch

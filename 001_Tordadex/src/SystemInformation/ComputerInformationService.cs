@@ -1,9 +1,7 @@
 using System;
-using Tordadex.NotificationSystem;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
-using Tordadex.Data;
 
 namespace Tordadex.SystemInformation
 {

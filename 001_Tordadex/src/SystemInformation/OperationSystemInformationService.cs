@@ -1,5 +1,4 @@
 using System;
-using Tordadex.NotificationSystem;
 
 namespace Tordadex.SystemInformation
 {

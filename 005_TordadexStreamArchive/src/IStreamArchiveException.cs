@@ -1,0 +1,9 @@
+namespace Tordadex.StreamArchive
+{
+    /// <summary>
+    /// StreamArchiveの例外であることを示すマーカーインターフェイスです。
+    /// </summary>
+    public interface IStreamArchiveException
+    {
+    }
+}
