@@ -33,7 +33,7 @@ namespace Tordadex.Tests
             setup.ShadowCopyFiles = "false";
             // The domain is not unloaded: unloading and creating domains again crashes Mono.
             var domain = AppDomain.CreateDomain(scenario.Method.Name, null, setup);
-            domain.ExecuteAssembly(typeof(EntryDomain).Assembly.Location,
+            domain.ExecuteAssembly(new Uri(typeof(EntryDomain).Assembly.CodeBase).LocalPath,
                 new[] { scenario.Method.DeclaringType.AssemblyQualifiedName, scenario.Method.Name });
             var result = (string)domain.GetData("result");
             Assert.True(result == "ok", result);
