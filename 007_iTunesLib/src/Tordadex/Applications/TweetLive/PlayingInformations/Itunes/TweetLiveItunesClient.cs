@@ -73,7 +73,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
             itunes = null;
             // The default cache directory is created at once, so saving artwork works without the
             // setter ever being called.
-            temporaryDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\a32kita\TweetLive\it_aw_cache";
+            temporaryDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "a32kita", "TweetLive", "it_aw_cache");
             if (!Directory.Exists(temporaryDirectory))
             {
                 Directory.CreateDirectory(temporaryDirectory);
@@ -125,8 +125,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
         {
             MediaPlayingState mediaPlayingState = MediaPlayingState.Unknown;
             MediaInformation mediaInformation = null;
-            // itunes is assigned only outside this file; when it is null, this line throws
-            // NullReferenceException.
+            // itunes is assigned by Initialize; before it, this line throws NullReferenceException.
             IITTrack track = itunes.CurrentTrack;
 
 
@@ -168,7 +167,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
                                 // Abs handles the negative TickCount after wrap-around; for
                                 // example 123457 gives artwork_07.jpg.
                                 int fileNumber = Math.Abs(Environment.TickCount) % 10;
-                                string filePath = string.Format("{0}\\artwork_{1:D2}", temporaryDirectory, fileNumber);
+                                string filePath = Path.Combine(temporaryDirectory, string.Format("artwork_{0:D2}", fileNumber));
                                 // Formats other than BMP, JPEG and PNG leave artworkImage null, so
                                 // such tracks get no cover.
                                 if (artwork.Format == ITArtworkFormat.ITArtworkFormatBMP)
@@ -282,6 +281,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
         public void Dispose()
         {
             releaseITCom();
+            isDisposed = true;
         }
     }
 }
