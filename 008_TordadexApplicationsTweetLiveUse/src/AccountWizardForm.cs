@@ -188,8 +188,9 @@ namespace Tordadex.Applications.TweetLive.UserInterface
                             break;
 
                         // Authenticate is never left on screen. The form hides, the chosen
-                        // client's sign-in runs synchronously, then the scene advances to Done and
-                        // the loop repeats to show it. Going back from Done lands here again and
+                        // client's sign-in runs synchronously, then the scene advances to Done (or
+                        // goes back to ServiceSelect when it was closed) and the loop repeats to
+                        // show it. Going back from Done lands here again and
                         // reruns the sign-in.
                         case Scene.Authenticate:
                             form.Visible = false;
@@ -201,7 +202,8 @@ namespace Tordadex.Applications.TweetLive.UserInterface
                             account = client.CreateAccount();
 
                             form.Visible = true;
-                            currentScene = currentScene + 1;
+                            // A closed sign-in gives no account: back to the service page.
+                            currentScene = (account == null) ? currentScene - 1 : currentScene + 1;
                             repeat = true;
                             break;
                         case Scene.Done:

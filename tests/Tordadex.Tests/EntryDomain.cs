@@ -29,6 +29,9 @@ namespace Tordadex.Tests
 
         public static void Run(Action scenario)
         {
+            // libgdiplus hands a working token only to the first domain that starts it; Mono's
+            // images in a domain without one are never freed on Dispose. Start it here first.
+            new System.Drawing.Bitmap(1, 1).Dispose();
             var setup = AppDomain.CurrentDomain.SetupInformation;
             setup.ShadowCopyFiles = "false";
             // The domain is not unloaded: unloading and creating domains again crashes Mono.
