@@ -17,7 +17,7 @@ namespace Tordadex
             get
             {
                 // Expects the reporter executable in the same directory as the entry assembly.
-                return AssemblyInformationUtility.EntryAssemblyInformation.Directory + @"\Tordadex.ExHandler.exe";
+                return Path.Combine(AssemblyInformationUtility.EntryAssemblyInformation.Directory, "Tordadex.ExHandler.exe");
             }
         }
         #endregion

@@ -23,9 +23,10 @@ namespace Tordadex.ExElements
                 StackFrame sf = stackFrames[i];
 
                 //メソッド名を取得する
+                // Mono's runtime wrapper frames have no method or no declaring type.
                 MethodBase method = sf.GetMethod();
-                string methodName = method.Name;
-                string methodFullName = method.DeclaringType.FullName + "." + methodName;
+                string methodName = method == null ? "?" : method.Name;
+                string methodFullName = (method == null || method.DeclaringType == null) ? methodName : method.DeclaringType.FullName + "." + methodName;
 
                 //ファイル名,行番号を取得する
                 string filename = Path.GetFileName(sf.GetFileName());

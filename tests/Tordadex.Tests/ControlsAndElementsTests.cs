@@ -11,7 +11,7 @@ namespace Tordadex.Tests
 {
     public class ControlsAndElementsTests
     {
-        static CustomListViewElement[] Elements(CustomListView view)
+        public static CustomListViewElement[] Elements(CustomListView view)
         {
             var panel = view.Controls.OfType<Panel>().Single(p => p.AutoScroll);
             return panel.Controls.OfType<CustomListViewElement>().OrderBy(e => e.Top).ToArray();
@@ -66,6 +66,18 @@ namespace Tordadex.Tests
             var stack = ExceptionUtility.GetStacks(thrown);
             Assert.Single(stack);
             Assert.StartsWith("場所 " + typeof(ControlsAndElementsTests).FullName + ".ExceptionInformationRoundTripsThroughBytes", stack[0]);
+        }
+
+        [Fact]
+        public void StacksOfAnExceptionFromAnEventHandlerListEveryFrame()
+        {
+            EventHandler handlers = (s, e) => { };
+            handlers += (s, e) => { throw new InvalidOperationException("from handler"); };
+            Exception thrown = null;
+            try { handlers(this, EventArgs.Empty); }
+            catch (Exception ex) { thrown = ex; }
+            var stack = ExceptionUtility.GetStacks(thrown);
+            Assert.Contains(stack, line => line.Contains(nameof(StacksOfAnExceptionFromAnEventHandlerListEveryFrame)));
         }
     }
 }
