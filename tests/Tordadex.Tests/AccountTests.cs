@@ -135,3 +135,28 @@ namespace Tordadex.Tests
         }
     }
 }
+
+namespace Tordadex.Tests
+{
+    public class AddonExampleTests
+    {
+        [Fact]
+        public void ExampleMakesAnAddonThatLoadsBack()
+        {
+            var output = Path.Combine(Path.GetTempPath(), "tdx-example-addon.arc");
+            var example = Process.Start(new ProcessStartInfo("mono",
+                "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MakeMastodonAddon.exe") + "\" \"Local Mastodon\" http://127.0.0.1:8081 my-client my-secret local \"" + PlayerTests.ArtworkFile() + "\" \"" + output + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            example.StandardOutput.ReadToEnd();
+            example.WaitForExit();
+            Assert.Equal(0, example.ExitCode);
+            var client = MastodonAddonUtility.LoadFromArchive(new ArchiveReader(output));
+            Assert.Equal(new[] { "Local Mastodon", "http://127.0.0.1:8081", "my-client", "my-secret", "local" },
+                new[] { client.ServiceName, client.InstanceHost, client.ConsumerKey, client.ConsumerSecret, client.ServiceId });
+            Assert.Equal(new Size(50, 30), client.GetServiceIcon().Size);
+        }
+    }
+}

@@ -14,6 +14,11 @@ namespace Tordadex.Tests
     {
         public static int Main(string[] args)
         {
+            if (args[0] == "crash")
+            {
+                // Run as a program of its own by ExHandlerTests: hands a crash to the reporter.
+                ExceptionHandler.RunHandler(new InvalidOperationException("test crash"), "from the crash test");
+            }
             string result = "ok";
             try
             {

@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Text;
 using Tordadex.ExElements;
 using Tordadex.IO;
@@ -31,6 +34,41 @@ namespace Tordadex.Tests
             Assert.IsType<TordadexArgumentException>(read.Exception);
             Assert.Equal("bad argument", read.Exception.Message);
             Assert.Contains("ExHandlerReadsTheReportAsRunHandlerFramesIt", read.Exception.StackTrace);
+        }
+    
+        [Fact]
+        public void AnUnhandledCrashStartsTheReporterWithTheReport()
+        {
+            var program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tordadex.Tests.exe") + "\" crash")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            // The reporter inherits this output, so it is read as it comes rather than to its end.
+            var output = new System.Text.StringBuilder();
+            program.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            program.BeginOutputReadLine();
+            Assert.True(program.WaitForExit(20000));
+            Assert.Equal(0, program.ExitCode);
+
+            // The reporter, started with the argument "Tordadex", has read the report and shows it.
+            int reporter = 0;
+            for (int i = 0; i < 50 && reporter == 0; i++, Thread.Sleep(100))
+            {
+                reporter = Directory.GetDirectories("/proc").Select(d => Path.GetFileName(d)).Where(d => d.All(char.IsDigit))
+                    .Where(d => { try { return File.ReadAllText("/proc/" + d + "/cmdline").Contains("Tordadex.ExHandler.exe\0Tordadex"); } catch (IOException) { return false; } })
+                    .Select(int.Parse).FirstOrDefault();
+            }
+            Assert.NotEqual(0, reporter);
+            Thread.Sleep(2000);
+            var process = Process.GetProcessById(reporter);
+            Assert.False(process.HasExited);
+            process.Kill();
+            lock (output)
+            {
+                Assert.Contains("InvalidOperationException", output.ToString());
+                Assert.Contains("ExceptionHandlerを起動します。", output.ToString());
+            }
         }
     }
 }
