@@ -14,6 +14,7 @@ namespace iTunesLib
     public class iTunesAppClass : iTunesApp
     {
         private Timer watcher;
+        private readonly object polling = new object();
         private string lastName;
         private string lastState;
 
@@ -73,6 +74,23 @@ namespace iTunesLib
         }
 
         private void Poll()
+        {
+            // A tick that comes while the last one is still raising its events is skipped.
+            if (!Monitor.TryEnter(polling))
+            {
+                return;
+            }
+            try
+            {
+                PollOnce();
+            }
+            finally
+            {
+                Monitor.Exit(polling);
+            }
+        }
+
+        private void PollOnce()
         {
             Dictionary<string, string> values;
             try
