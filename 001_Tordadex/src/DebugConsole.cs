@@ -359,7 +359,7 @@ namespace Tordadex
 
             // Example: width 68 and a 20-column message give 34 - 10 = 24, so each side gets 23
             // fill characters.
-            long ret = enableWidth / 2 - (long)bc / 2;
+            long ret = enableWidth / 2 - ((long)bc + 1) / 2;
 
             // A message wider than about enableWidth - 2 makes this count negative, and the string
             // constructor throws.

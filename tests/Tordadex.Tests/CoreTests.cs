@@ -78,6 +78,7 @@ namespace Tordadex.Tests
 
         public static void AssemblyInformationScenario()
         {
+            Assert.Equal("Tordadex", LibraryInformation.Name);
             Assert.Equal("Tordadex.Tests.exe", EntryAssemblyInformation.FullName);
             Assert.Equal("Tordadex.Tests", EntryAssemblyInformation.Name);
             Assert.Equal(Path.GetDirectoryName(typeof(CoreTests).Assembly.Location), EntryAssemblyInformation.Dir);
@@ -180,6 +181,12 @@ namespace Tordadex.Tests
             var line = w.ToString().Substring(11).TrimEnd('\r', '\n');
             Assert.Equal(new string('-', 31) + " mi " + new string('-', 31), line);
             w.GetStringBuilder().Clear();
+            DebugConsole.PushCenter("ODD");
+            Assert.Equal(new string('-', 30) + " ODD " + new string('-', 31) + "\r\n", w.ToString().Substring(11));
+            w.GetStringBuilder().Clear();
+            DebugConsole.PushCenter("FNC", "Title");
+            Assert.Equal("FNC | " + new string('-', 26) + " Title " + new string('-', 27) + "\r\n", w.ToString().Substring(11));
+            w.GetStringBuilder().Clear();
             DebugConsole.PushRight("end", '.');
             line = w.ToString().Substring(11).TrimEnd('\r', '\n');
             Assert.Equal(new string('.', 62) + " end", line);
@@ -275,6 +282,8 @@ namespace Tordadex.Tests
             Assert.Equal("é", le.GetStringWithUInt16LengthInfo(le.GetBytesWithUInt16LengthInfo("é")));
             var block = le.GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(new[] { "a", "", "日本" });
             Assert.Equal(new[] { "a", "", "日本" }, le.GetArrayWithUInt16LengthAndUInt32ValueLengthInfo(block));
+            block = be.GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(new[] { "alpha", "", "日本" });
+            Assert.Equal(new[] { "alpha", "", "日本" }, be.GetArrayWithUInt16LengthAndUInt32ValueLengthInfo(block));
         }
 
         [Fact]

@@ -14,6 +14,7 @@ namespace Tordadex.Tests
         {
             var p = new EscapeSequenceProcessor();
             Assert.Equal("a\tb\nc\\d", p.DoProcessingSequences("a\\tb\\nc\\\\d"));
+            Assert.Equal("a\0b", p.DoProcessingSequences("a\\0b"));
             Assert.Equal("x\ty", p.DoProcessingSequences("  \"x\\ty\"  ", true));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessingSequences("a\"b\"", true));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessingSequences("a\nb"));
@@ -30,7 +31,7 @@ namespace Tordadex.Tests
             c["t"] = "TAB";
             Assert.Equal("TAB", c["t"]);
             Assert.Equal("t", c[c.Count - 1].Symbol);
-            Assert.Equal(new[] { "r", "n", "v", "\0", "\\", "t" }, c.Keys);
+            Assert.Equal(new[] { "r", "n", "v", "0", "\\", "t" }, c.Keys);
             Assert.True(c.Remove("t"));
             Assert.Throws<TordadexKeyNotFoundException>(() => c["t"]);
         }
@@ -44,6 +45,7 @@ namespace Tordadex.Tests
             Assert.Equal("Hi Bob! env\t", p.DoProcessing("Hi {var:x}! {env:TDX_FP}\\t"));
             Assert.Equal(DateTime.Now.Year.ToString(), p.DoProcessing("{func:DateTime,yyyy}"));
             Assert.Equal("Bob a\\{b\\} c", p.DoProcessing("{var: x } a\\{b\\} c"));
+            Assert.Equal("a\\{bBob", p.DoProcessing("a\\{b{var:x}"));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessing("{unknown:x}"));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessing("a\nb"));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => p.DoProcessing("{var:missing}"));

@@ -124,9 +124,7 @@ namespace Tordadex.AssemblyInformationUtility
 
         static LibraryInformation()
         {
-            // GetCallingAssembly is evaluated inside this type's static constructor, so it names
-            // the assembly holding that code, which is taken as the library.
-            assembly = Assembly.GetCallingAssembly();
+            assembly = typeof(LibraryInformation).Assembly;
 
             path = assembly.Location;
             directory = System.IO.Path.GetDirectoryName( path );

@@ -50,7 +50,7 @@ public byte[] GetBytesWithUInt64LengthInfo(string str){byte[] buff=GetBytes(str)
 /// Layout: a ushort count, then every uint byte length, then all the string bytes back to back. All
 /// lengths come before any data so the reader knows each size in advance.
 /// </summary>
-public byte[] GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(string[] source){MemoryStream ms=new MemoryStream();BinaryWriter w=new BinaryWriter(ms);w.Write((ushort)source.Length);byte[][] datas=new byte[source.Length][];for(int i=0;i<source.Length;i++){datas[i]=GetBytes(source[i]);}for(int i=0;i<source.Length;i++){w.Write((uint)datas[i].Length);}for(int i=0;i<source.Length;i++){w.Write(datas[i]);}w.Flush();return ms.ToArray();}
+public byte[] GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(string[] source){MemoryStream ms=new MemoryStream();BinaryWriter w=new BinaryWriter(ms);w.Write(GetBytes((ushort)source.Length));byte[][] datas=new byte[source.Length][];for(int i=0;i<source.Length;i++){datas[i]=GetBytes(source[i]);}for(int i=0;i<source.Length;i++){w.Write(GetBytes((uint)datas[i].Length));}for(int i=0;i<source.Length;i++){w.Write(datas[i]);}w.Flush();return ms.ToArray();}
 public string GetString(byte[] source,int offset,int length){return Encoding.GetString(source,offset,length);}
 public string GetString(byte[] source){return GetString(source,0,source.Length);}
 /// <summary>

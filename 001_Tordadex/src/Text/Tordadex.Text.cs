@@ -414,7 +414,7 @@ namespace Tordadex.Text
             result.Add(new EscapeSequence("n", "\n"));
             result.Add(new EscapeSequence("t", "\t"));
             result.Add(new EscapeSequence("v", "\v"));
-            result.Add(new EscapeSequence("\0", "\0"));
+            result.Add(new EscapeSequence("0", "\0"));
             result.Add(new EscapeSequence("\\", "\\"));
 
             return result;

@@ -451,9 +451,8 @@ namespace Tordadex.Text.Scripting
             for (int i = 0; i < buff.Count; i++)
             {
                 // Rejoins pieces split at an escaped "{", e.g. "a\\{b{var:x}" keeps "a\\{b" in the
-                // first piece. The i!=0 test means a backslash ending the leading text is not
-                // treated this way, and an empty piece from "{{" throws here.
-                if(i != 0 && buff[i][buff[i].Length - 1] == '\\')
+                // first piece.
+                if(buff[i].EndsWith("\\"))
                 {
                     if(i + 1 == buff.Count)
                     {
