@@ -48,6 +48,11 @@ namespace Tordadex.Tests
             view.SelectedIndex = 0;
             Assert.Equal("b", view.SelectedItem.Text);
             Assert.Throws<TordadexArgumentException>(() => view.SelectedItem = new CustomListViewItem("x"));
+            view.Items.Add(new CustomListViewItem("d"));
+            view.Items.Clear();
+            Assert.Empty(Elements(view));
+            view.Items.Add(new CustomListViewItem("e"));
+            Assert.Equal(new[] { "e" }, Elements(view).Select(e => e.Text));
             Assert.Throws<TordadexCustomControlInvalidOperationException>(() => view.ItemControlType = typeof(Label));
         }
 

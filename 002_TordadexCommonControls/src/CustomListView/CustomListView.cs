@@ -136,7 +136,9 @@ namespace Tordadex.CommonControls.CustomListView {
                 insertElement(e.Index, e.Item);
             };
             items.ItemRemoved += (sender, e) => {
-                removeElement(e.Index, e.Item);
+                // Clear reports the original indexes after Items is empty; each such row is then
+                // the first one left.
+                removeElement(items.Count == 0 ? 0 : e.Index, e.Item);
             };
         }
 
