@@ -488,11 +488,11 @@ namespace Tordadex.StreamArchive
 				throw new StreamArchiveDirectoryNotFoundException( "展開先に指定されているディレクトリパスが無効です。" , dir );
 			}
 			
-			// もし、指定されたディレクトリ名の末尾に、'\\'が存在しないなら
-			if( dir[ dir.Length-1 ] != '\\' )
+			// もし、指定されたディレクトリ名の末尾に、区切り文字が存在しないなら
+			if( dir[ dir.Length-1 ] != Path.DirectorySeparatorChar )
 			{
 				// 足しておく。
-				dir = dir + @"\";
+				dir = dir + Path.DirectorySeparatorChar;
 			}
 
 

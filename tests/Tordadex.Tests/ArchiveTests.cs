@@ -74,6 +74,23 @@ namespace Tordadex.Tests
                 Assert.Throws<StreamArchiveIOException>(() => reader.GetStreamCopierForAllExtract(outDir, false));
                 Assert.Throws<StreamArchiveDirectoryNotFoundException>(() => reader.GetStreamCopierForAllExtract(Path.Combine(dir, "none"), true));
             }
+            var cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                Directory.CreateDirectory("rel");
+                using (var reader = new ArchiveReader(path))
+                {
+                    var copier = reader.GetStreamCopierForAllExtract("rel", false);
+                    copier.Copy();
+                    copier.AllDestStreamsDispose();
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            Assert.Equal("AAA", File.ReadAllText(Path.Combine(dir, "rel", "a.txt")));
         }
 
         [Fact]
