@@ -169,8 +169,7 @@ namespace Tordadex
         /// <param name="dataFilePath">メタファイルのパス</param>
         public ApplicationMetaData(string dataFilePath)
         {
-            // The stream is closed only on the success path; when parsing throws, the wrapped
-            // exception leaves it unclosed.
+            // The stream is also closed before a parse failure is rethrown.
             System.IO.FileStream fs = new System.IO.FileStream(dataFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
             long flen = fs.Length;
             // The cast to int limits the readable file size to int.MaxValue bytes.
@@ -201,6 +200,7 @@ namespace Tordadex
             }
             catch (Exception ex)
             {
+                fs.Close();
                 // Every failure, including the header mismatch thrown just above, reaches the
                 // caller as this outer exception with the cause inside it.
                 throw new IO.TordadexIOException("アプリケーションメタファイルの読み込みに失敗しました。", ex);

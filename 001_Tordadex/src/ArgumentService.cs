@@ -24,9 +24,8 @@ namespace Tordadex
                 //"/"又は"-"検出
                 string taggedArg = args[i];
 
-                // An empty argument string throws IndexOutOfRange here, because the first
-                // character is read before any length check.
-                if (taggedArg[0] == '/' || taggedArg[0] == '-')
+                // An empty argument string has no first character and becomes an unnamed argument.
+                if (taggedArg.Length != 0 && (taggedArg[0] == '/' || taggedArg[0] == '-'))
                 {
                     //先頭の記号を取り除く
                     string[] taggedArgS = taggedArg.Split(':');

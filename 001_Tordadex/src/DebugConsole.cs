@@ -125,8 +125,15 @@ namespace Tordadex
         /// <param name="str">記録する文字列</param>
         public void WriteCenter(string str)
         {
-            // When functionName is null, PushCenter computes functionName.Length and throws.
-            DebugConsole.PushCenter(functionName, str);
+            // Without a name the overload without a function session is used, as in WriteLine.
+            if (functionName == null)
+            {
+                DebugConsole.PushCenter(str);
+            }
+            else
+            {
+                DebugConsole.PushCenter(functionName, str);
+            }
         }
     }
 
@@ -264,8 +271,8 @@ namespace Tordadex
 
             if (addHeader)
             {
-                // "hh" gives a 12-hour clock with no AM/PM, so 01:00 and 13:00 print alike.
-                headerStr += DateTime.Now.ToString("hh:mm:ss") + " | ";
+                // "HH" gives a 24-hour clock, so 01:00 and 13:00 print differently.
+                headerStr += DateTime.Now.ToString("HH:mm:ss") + " | ";
 
                 if (head != null && head != "")
                 {
@@ -361,9 +368,8 @@ namespace Tordadex
             // fill characters.
             long ret = enableWidth / 2 - ((long)bc + 1) / 2;
 
-            // A message wider than about enableWidth - 2 makes this count negative, and the string
-            // constructor throws.
-            string patternStr = new string(patChar, (int)ret - 1);
+            // A message wider than about enableWidth - 2 gets no fill instead of a negative count.
+            string patternStr = new string(patChar, Math.Max((int)ret - 1, 0));
 
             //センタリングした文字列を生成
             string ret_s = patternStr + message + patternStr;
@@ -392,8 +398,8 @@ namespace Tordadex
 
             long ret = enableWidth - (long)bc;
 
-            // Three columns fewer than the gap; a gap under 3 gives a negative count and throws.
-            string patternStr = new string(patChar, (int)ret - 3);
+            // Three columns fewer than the gap; a gap under 3 gets no fill.
+            string patternStr = new string(patChar, Math.Max((int)ret - 3, 0));
 
             //右詰めした文字列を生成
             string ret_s = patternStr + message;

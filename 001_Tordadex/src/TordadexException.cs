@@ -150,7 +150,7 @@ namespace Tordadex
         /// 例外の原因を示すエラーメッセージを指定して System.ArgumentNullException クラスの新しいインスタンスを初期化します。
         /// </summary>
         /// <param name="message">エラーの内容を説明するメッセージ。</param>
-        public TordadexArgumentNullException(string message) : base(message) { }
+        public TordadexArgumentNullException(string message) : base(null, message) { }
 
         /// <summary>
         /// 指定したエラー メッセージと、この例外の原因となった内部例外への参照を指定して、

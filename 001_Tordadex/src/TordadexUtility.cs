@@ -188,8 +188,8 @@ namespace Tordadex
                     MessageBoxIcon.Error);
 
 
-                // Ends with exit code 0 even though startup failed; nothing after this point runs.
-                Environment.Exit(0);
+                // Ends with exit code 1 because startup failed; nothing after this point runs.
+                Environment.Exit(1);
             }
 
             _setApplicationInfo(softwareTitle, softwareSupportUrl);

@@ -101,7 +101,8 @@ namespace Tordadex.Tests
             list.Clear();
             Assert.Equal("+a0 +b1 +c2 +d3 -b1 -c1 -d1 -a0", string.Join(" ", log));
             list.Add("x");
-            Assert.Throws<ArgumentOutOfRangeException>(() => list.Remove("missing"));
+            list.Remove("missing");
+            Assert.Equal(new[] { "x" }, list);
         }
 
         [Fact]
@@ -118,6 +119,11 @@ namespace Tordadex.Tests
             Assert.Equal(new[] { 1, 3 }, list.ToList());
             list.Clear();
             Assert.Empty(list);
+            var names = new NativeExtendableList<string>(0);
+            names.Add(null);
+            names.Add("s");
+            Assert.Equal(1, names.IndexOf("s"));
+            Assert.True(names.Contains(null));
         }
 
         [Fact]
@@ -204,6 +210,9 @@ namespace Tordadex.Tests
             helper.WriteLine("{braces}");
             Assert.Matches(@"^\d\d:\d\d:\d\d \| TST \| from stream\r\n\d\d:\d\d:\d\d \| TST \| 1\+2\r\n\d\d:\d\d:\d\d \| TST \| \{braces\}\r\n$", w.ToString());
             Assert.Throws<DebugConsoleFunctionNameException>(() => helper.FunctionName = "ＴＳＴ");
+            w.GetStringBuilder().Clear();
+            new DebugConsoleHelper().WriteCenter("mid");
+            Assert.Contains(" mid ", w.ToString());
         }
 
         [Fact]
@@ -237,6 +246,8 @@ namespace Tordadex.Tests
             DebugTools.Undeadlocker.Start();
             DebugTools.Undeadlocker.Start();
             Thread.Sleep(2500);
+            DebugTools.Undeadlocker.Stop();
+            DebugTools.Undeadlocker.Start();
             DebugTools.Undeadlocker.Stop();
             var text = w.ToString();
             Assert.Contains("UndeadLockerはすでに開始されています。", text);
@@ -279,7 +290,7 @@ namespace Tordadex.Tests
             Assert.Equal(ulong.MaxValue - 1, le.ToUInt64(le.GetBytes(ulong.MaxValue - 1)));
             Assert.Equal((short)-2, le.ToInt16(le.GetBytes((short)-2)));
             Assert.Equal(new byte[] { 2, 0, 0xC3, 0xA9 }, le.GetBytesWithUInt16LengthInfo("é"));
-            Assert.Equal("é", le.GetStringWithUInt16LengthInfo(le.GetBytesWithUInt16LengthInfo("é")));
+            Assert.Equal("é", le.GetStringWithUInt16LengthInfo(le.GetBytesWithUInt16LengthInfo("é").Concat(new byte[] { 0x41 }).ToArray()));
             var block = le.GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(new[] { "a", "", "日本" });
             Assert.Equal(new[] { "a", "", "日本" }, le.GetArrayWithUInt16LengthAndUInt32ValueLengthInfo(block));
             block = be.GetBytesWithUInt16LengthAndUInt32ValueLengthInfo(new[] { "alpha", "", "日本" });

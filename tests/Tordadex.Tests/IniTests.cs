@@ -24,7 +24,7 @@ namespace Tordadex.Tests
             Assert.Equal(path, ini.GetValue("Main", "expr"));
             Assert.Equal("{var:Ini_Path}", ini.GetValue("Main", "expr", true));
             Assert.Equal("last!", ini.GetValue("Main", "ref"));
-            Assert.Equal("", ini.GetValue("Main", "lost"));
+            Assert.Throws<TordadexArgumentException>(() => ini.GetValue("Main", "lost"));
             Assert.Equal("a=b", ini.GetValue("Main", "eq"));
             Assert.False(ini.TryGetValue("Main", "none", out string missing, "dflt"));
             Assert.Equal("dflt", missing);

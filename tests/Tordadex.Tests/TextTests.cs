@@ -15,6 +15,7 @@ namespace Tordadex.Tests
             var p = new EscapeSequenceProcessor();
             Assert.Equal("a\tb\nc\\d", p.DoProcessingSequences("a\\tb\\nc\\\\d"));
             Assert.Equal("a\0b", p.DoProcessingSequences("a\\0b"));
+            Assert.Equal("\\n", p.DoProcessingSequences("\\\\n"));
             Assert.Equal("x\ty", p.DoProcessingSequences("  \"x\\ty\"  ", true));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessingSequences("a\"b\"", true));
             Assert.Throws<TordadexArgumentException>(() => p.DoProcessingSequences("a\nb"));
@@ -31,7 +32,7 @@ namespace Tordadex.Tests
             c["t"] = "TAB";
             Assert.Equal("TAB", c["t"]);
             Assert.Equal("t", c[c.Count - 1].Symbol);
-            Assert.Equal(new[] { "r", "n", "v", "0", "\\", "t" }, c.Keys);
+            Assert.Equal(new[] { "\\", "r", "n", "v", "0", "t" }, c.Keys);
             Assert.True(c.Remove("t"));
             Assert.Throws<TordadexKeyNotFoundException>(() => c["t"]);
         }
@@ -66,8 +67,8 @@ namespace Tordadex.Tests
             var file = Path.Combine(Path.GetTempPath(), "tdx-lines.txt");
             File.WriteAllLines(file, new[] { "zero", "one" });
             Assert.Equal("one", p.DoProcessing("{func:GetLine," + file + ",1}"));
-            Assert.Equal("", p.DoProcessing("{func:GetLine," + file + ",5}"));
-            Assert.Equal("", p.DoProcessing("{func:GetLine,/no/such/file,0}"));
+            Assert.IsType<TordadexArgumentException>(Assert.Throws<TordadexArgumentException>(() => p.DoProcessing("{func:GetLine," + file + ",5}")).InnerException);
+            Assert.Throws<TordadexArgumentException>(() => p.DoProcessing("{func:GetLine,/no/such/file,0}"));
         }
 
         [Fact]

@@ -46,16 +46,17 @@ namespace Tordadex.Collections
         public void _remove(T item) {
             int index = -1;
             for (int i = 0; i < Count; i++) {
-                // Throws NullReferenceException when a stored element is null; an item that is not
-                // found leaves index at -1.
-                if (this[i].Equals(item)) {
+                // object.Equals also matches null elements; an item that is not found leaves index
+                // at -1.
+                if (object.Equals(this[i], item)) {
                     index = i;
                     break;
                 }
             }
-            // With index -1 the indexer in _removeAt throws ArgumentOutOfRangeException before
-            // anything is removed.
-            _removeAt(index);
+            // An item that is not in the list removes nothing and raises no event, as List.Remove.
+            if (index != -1) {
+                _removeAt(index);
+            }
         }
 
         /// <summary>

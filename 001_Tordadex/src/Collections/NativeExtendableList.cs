@@ -72,8 +72,7 @@ namespace Tordadex.Collections
         /// <param name="capacity">容量</param>
         public NativeExtendableList(int capacity)
         {
-            // A capacity of 0 makes Extend double 0 to 0, so the first Add then throws
-            // IndexOutOfRangeException.
+            // A capacity of 0 is allowed; Extend then grows the array to 1.
             this.array = new T[capacity];
             this.count = 0;
         }
@@ -96,9 +95,9 @@ namespace Tordadex.Collections
         /// </summary>
         protected virtual void Extend()
         {
-            // Doubles the capacity, for example 256 to 512; all old slots are copied, including
-            // any beyond count.
-            T[] before = new T[this.array.Length * 2];
+            // Doubles the capacity, for example 256 to 512, and grows 0 to 1; all old slots are
+            // copied, including any beyond count.
+            T[] before = new T[Math.Max(this.array.Length * 2, 1)];
             for (int i = 0; i < this.array.Length; i++)
             {
                 before[i] = this.array[i];
@@ -203,9 +202,8 @@ namespace Tordadex.Collections
         {
             for (int i = 0; i < this.count; i++)
             {
-                // Uses Equals on the stored element, so a null element throws
-                // NullReferenceException.
-                if (this.array[i].Equals(item))
+                // object.Equals also matches a null element instead of calling Equals on it.
+                if (object.Equals(this.array[i], item))
                 {
                     return i;
                 }

@@ -11,6 +11,7 @@ namespace Tordadex.DebugTools
     public static class Undeadlocker
     {
         private static Thread thread;
+        private static ThreadStart loop;
         private static DebugConsoleHelper helper;
         private static bool alert;
         private static int distance;
@@ -55,10 +56,10 @@ namespace Tordadex.DebugTools
 
         static Undeadlocker()
         {
-            // The thread is created once when the class is first used. A Thread can be started
-            // only once, so after Stop aborts it, Start cannot run it again.
+            // The thread is created when the class is first used. A Thread can be started only
+            // once, so after Stop aborts it, Start runs the same loop on a new thread.
             thread = new Thread
-            (new ThreadStart(delegate
+            (loop = new ThreadStart(delegate
             {
                 while (true)
                 {
@@ -73,6 +74,8 @@ namespace Tordadex.DebugTools
                         _write("DoEventsが実行されました。");
                 }
             }));
+            // A background thread, so a program that never calls Stop can still exit.
+            thread.IsBackground = true;
             helper = null;
             alert = false;
             distance = 5;
@@ -94,6 +97,10 @@ namespace Tordadex.DebugTools
                 _write("UndeadLockerはすでに開始されています。");
                 return;
             }
+            if ((thread.ThreadState & ThreadState.Unstarted) == 0)
+            {
+                thread = new Thread(loop) { IsBackground = true };
+            }
             thread.Start();
         }
 
@@ -101,6 +108,9 @@ namespace Tordadex.DebugTools
         {
             _write("UndeadLockerを停止します。");
             thread.Abort();
+            // Waits for the abort, so a Start right after Stop finds the thread ended.
+            if (thread.IsAlive)
+                thread.Join();
         }
     }
 }

@@ -64,11 +64,11 @@ public short ToInt16(byte[] source){lock(_memoryStream){this._memoryStream.Posit
 public ushort ToUInt16(byte[] source){lock(_memoryStream){this._memoryStream.Position=0;_writer.Write(_applyByteOrder(source));this._memoryStream.Position=0;return _reader.ReadUInt16();}}
 public long ToInt64(byte[] source){lock(_memoryStream){this._memoryStream.Position=0;_writer.Write(_applyByteOrder(source));this._memoryStream.Position=0;return _reader.ReadInt64();}}
 public ulong ToUInt64(byte[] source){lock(_memoryStream){this._memoryStream.Position=0;_writer.Write(_applyByteOrder(source));this._memoryStream.Position=0;return _reader.ReadUInt64();}}
-public string GetStringWithUInt32LengthInfo(byte[] buf,int start){int headSize=4;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,buf.Length-start-headSize);}
+public string GetStringWithUInt32LengthInfo(byte[] buf,int start){int headSize=4;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,(int)ToUInt32(headbuf));}
 public string GetStringWithUInt32LengthInfo(byte[] buf){return GetStringWithUInt32LengthInfo(buf,0);}
-public string GetStringWithUInt16LengthInfo(byte[] buf,int start){int headSize=2;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,buf.Length-start-headSize);}
+public string GetStringWithUInt16LengthInfo(byte[] buf,int start){int headSize=2;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,ToUInt16(headbuf));}
 public string GetStringWithUInt16LengthInfo(byte[] buf){return GetStringWithUInt16LengthInfo(buf,0);}
-public string GetStringWithUInt64LengthInfo(byte[] buf,int start){int headSize=8;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,buf.Length-start-headSize);}
+public string GetStringWithUInt64LengthInfo(byte[] buf,int start){int headSize=8;byte[] headbuf=_getSubBytes(buf,start,headSize);return GetString(buf,start+headSize,(int)ToUInt64(headbuf));}
 public string GetStringWithUInt64LengthInfo(byte[] buf){return GetStringWithUInt64LengthInfo(buf,0);}
 /// <summary>
 /// Reads the layout written by GetBytesWithUInt16LengthAndUInt32ValueLengthInfo: the count, then
@@ -99,28 +99,28 @@ public void WriteArray(string[] array,Stream stream){WriteArray(array,stream,0L,
 /// <summary>
 /// FileMode.Create truncates an existing file.
 /// </summary>
-public void WriteArray(string[] array,string path){FileStream fs=new FileStream(path,FileMode.Create,FileAccess.Write,FileShare.None);WriteArray(array,fs);fs.Close();}
+public void WriteArray(string[] array,string path){FileStream fs=new FileStream(path,FileMode.Create,FileAccess.Write,FileShare.None);try{WriteArray(array,fs);}finally{fs.Close();}}
 /// <summary>
 /// The header is read with exactly the byte length the expected header has under the current
 /// encoding, and then compared as text.
 /// </summary>
 public string[] ReadArray(Stream stream,long offset,SeekOrigin origin){if(!stream.CanRead){throw new TordadexArgumentException("指定されたストリームは読み取り操作が許可されていません。");}string[] result=null;lock(stream){if(offset!=0||origin!=SeekOrigin.Current)stream.Seek(offset,origin);BinaryReader reader=new BinaryReader(stream);BinaryConverter formatter=this;int storeTypeLength=formatter.GetBytes(_StringArrayMagicCode).Length;string type=formatter.GetString(reader.ReadBytes(storeTypeLength));if(type!=_StringArrayMagicCode){throw new TordadexIOException("有効な配列を読み取れません。ヘッダの値が不正かまたは書き込み時とByteOrder, Encodingが異なっています。");}uint size=formatter.ToUInt32(reader.ReadBytes(4));result=formatter.ConvertBytesToStringArray(_readSizedBlock(reader,stream,size));}return result;}
 public string[] ReadArray(Stream stream){return ReadArray(stream,0L,SeekOrigin.Current);}
-public string[] ReadArray(string path){FileStream fs=new FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read);string[] result=ReadArray(fs);fs.Close();return result;}
+public string[] ReadArray(string path){FileStream fs=new FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read);string[] result;try{result=ReadArray(fs);}finally{fs.Close();}return result;}
 /// <summary>
 /// Keys and values go into two separate array blocks, each with its own uint size. They pair up by
 /// position, so the dictionary's Keys and Values must list entries in the same order.
 /// </summary>
 public void WriteDictionary(IDictionary<string,string> dict,Stream stream,long offset,SeekOrigin origin){if(!stream.CanWrite){throw new TordadexArgumentException("指定されたストリームは、書き込みが許可されていません。");}lock(stream){if(offset!=0||origin!=SeekOrigin.Current)stream.Seek(offset,origin);BinaryWriter writer=new BinaryWriter(stream);BinaryConverter formatter=this;string storeType=_StringStringDictMagicCode;writer.Write(formatter.GetBytes(storeType));string[] keys=new string[dict.Count];dict.Keys.CopyTo(keys,0);byte[] keysBuf=ConvertStringArrayToBytes(keys);writer.Write(GetBytes((uint)(keysBuf.Length)));writer.Write(keysBuf);string[] values=new string[dict.Count];dict.Values.CopyTo(values,0);byte[] valuesBuf=ConvertStringArrayToBytes(values);writer.Write(GetBytes((uint)(valuesBuf.Length)));writer.Write(valuesBuf);writer.Flush();}}
 public void WriteDictionary(IDictionary<string,string> dict,Stream stream){WriteDictionary(dict,stream,0L,SeekOrigin.Current);}
-public void WriteDictionary(IDictionary<string,string> dict,string path){FileStream fs=new FileStream(path,FileMode.Create,FileAccess.Write,FileShare.None);WriteDictionary(dict,fs);fs.Close();}
+public void WriteDictionary(IDictionary<string,string> dict,string path){FileStream fs=new FileStream(path,FileMode.Create,FileAccess.Write,FileShare.None);try{WriteDictionary(dict,fs);}finally{fs.Close();}}
 /// <summary>
 /// Entries are added to the given dictionary without clearing it. Add throws if a key is already
 /// present, and pairs added before that stay in the dictionary.
 /// </summary>
 public void ReadDictionary(IDictionary<string,string> dict,Stream stream,long offset,SeekOrigin origin){if(!stream.CanRead){throw new TordadexArgumentException("指定されたストリームは読み取り操作が許可されていません。");}lock(stream){if(offset!=0||origin!=SeekOrigin.Current)stream.Seek(offset,origin);BinaryReader reader=new BinaryReader(stream);BinaryConverter formatter=this;int storeTypeLength=formatter.GetBytes(_StringStringDictMagicCode).Length;string type=formatter.GetString(reader.ReadBytes(storeTypeLength));if(type!=_StringStringDictMagicCode){throw new TordadexIOException("有効な辞書を読み取れません。ヘッダの値が不正かまたは書き込み時とByteOrder, Encodingが異なっています。");}uint size=formatter.ToUInt32(reader.ReadBytes(4));string[] keys=formatter.ConvertBytesToStringArray(_readSizedBlock(reader,stream,size));uint size2=formatter.ToUInt32(reader.ReadBytes(4));string[] values=formatter.ConvertBytesToStringArray(_readSizedBlock(reader,stream,size2));if(keys.Length!=values.Length){throw new TordadexIOException("有効な辞書を読み取れません。キーの数と値の数が一致しませんでした。");}for(int i=0;i<keys.Length;i++){dict.Add(keys[i],values[i]);}}}
 public void ReadDictionary(IDictionary<string,string> dict,Stream stream){ReadDictionary(dict,stream,0L,SeekOrigin.Current);}
-public void ReadDictionary(IDictionary<string,string> dict,string path){FileStream fs=new FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read);ReadDictionary(dict,fs);fs.Close();}
+public void ReadDictionary(IDictionary<string,string> dict,string path){FileStream fs=new FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read);try{ReadDictionary(dict,fs);}finally{fs.Close();}}
 }
 /// <summary>
 /// Wraps another stream and raises events around each Read and Write. All other members pass
@@ -222,7 +222,7 @@ public static GetMimeTypeByExtensionSource LastGetMimeTypeByExtensionSourceInfor
 /// Type, the built-in table is used. LastGetMimeTypeByExtensionSourceInformation records which case
 /// applied.
 /// </summary>
-public static string GetMimeTypeByExtension(string extension){LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.DefaultValue;Microsoft.Win32.RegistryKey key=Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(extension);if(key==null){return "application/octet-stream";}object contentType=key.GetValue("Content Type");if(contentType==null){LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.LibraryValue;switch(extension.ToLower()){case ".txt":return "text/plain";case ".log":return "text/plain";case ".htm":case ".html":return "text/html";case ".xml":return "text/xml";case ".js":return "text/javascript";case ".vbs":return "text/vbscript";case ".gif":return "image/gif";case ".jpg":return "image/jpeg";case ".jpeg":return "image/jpeg";case ".png":return "image/png";case ".pdf":return "application/pdf";case ".rtf":return "application/rtf";case ".swf":return "application/x-shockwave-flash";default:LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.DefaultValue;return "application/octet-stream";}}LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.SystemRegistry;return (string)contentType;}
+public static string GetMimeTypeByExtension(string extension){LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.DefaultValue;Microsoft.Win32.RegistryKey key=Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(extension);if(key==null){return "application/octet-stream";}object contentType=key.GetValue("Content Type");key.Close();if(contentType==null){LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.LibraryValue;switch(extension.ToLower()){case ".txt":return "text/plain";case ".log":return "text/plain";case ".htm":case ".html":return "text/html";case ".xml":return "text/xml";case ".js":return "text/javascript";case ".vbs":return "text/vbscript";case ".gif":return "image/gif";case ".jpg":return "image/jpeg";case ".jpeg":return "image/jpeg";case ".png":return "image/png";case ".pdf":return "application/pdf";case ".rtf":return "application/rtf";case ".swf":return "application/x-shockwave-flash";default:LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.DefaultValue;return "application/octet-stream";}}LastGetMimeTypeByExtensionSourceInformation=GetMimeTypeByExtensionSource.SystemRegistry;return (string)contentType;}
 /// <summary>
 /// A literal % is escaped to %25 so Uri does not read it as an escape sequence. It is restored
 /// afterwards. The trailing backslash makes dir count as a folder, so its last segment stays in the

@@ -410,12 +410,13 @@ namespace Tordadex.Text
         {
             EscapeSequenceCollection result = new EscapeSequenceCollection();
 
+            // The backslash comes first, so "\\\\n" is read as an escaped backslash and then "n".
+            result.Add(new EscapeSequence("\\", "\\"));
             result.Add(new EscapeSequence("r", "\r"));
             result.Add(new EscapeSequence("n", "\n"));
             result.Add(new EscapeSequence("t", "\t"));
             result.Add(new EscapeSequence("v", "\v"));
             result.Add(new EscapeSequence("0", "\0"));
-            result.Add(new EscapeSequence("\\", "\\"));
 
             return result;
         }
@@ -676,8 +677,8 @@ namespace Tordadex.Text
                 for (int j = 0; j < this.escapeSequences.Count; j++)
                 {
                     // Symbols are tried in collection order across the whole text, so an earlier
-                    // symbol can consume a backslash meant for a later one. For instance "\\\\n"
-                    // meets "n" first and turns into a backslash followed by a newline.
+                    // symbol can consume a backslash meant for a later one. The default collection
+                    // therefore lists the backslash first.
                     string[] lines = buffer[i]
                         .Replace("\\" + this.escapeSequences[j].Symbol, "\n").Split('\n');
 

@@ -99,7 +99,8 @@ namespace Tordadex.Text.Scripting
         /// <summary>
         /// DateTime takes an optional .NET format (default "F", e.g. "{func:DateTime,yyyy}").
         /// GetLine takes a file path and a 0-based line number. ModulePath returns the entry
-        /// assembly path. Errors are reported through Result rather than thrown.
+        /// assembly path. Errors are reported through Result rather than thrown, and
+        /// FunctionProcessor then throws them.
         /// </summary>
         public static FunctionCollection GetStandardFunctions()
         {
@@ -340,7 +341,7 @@ namespace Tordadex.Text.Scripting
         private void _initDebugStreamWriter()
         {
             StringEventStream stream = new StringEventStream(Encoding.UTF8);
-            Out = new StreamWriter(stream);
+            Out = new StreamWriter(stream) { AutoFlush = true };
             stream.Wrote += delegate(StringEventStream sender, StringEventStream.WroteEventArgs e)
             {
                 if (consoleHelper == null)
@@ -418,7 +419,7 @@ namespace Tordadex.Text.Scripting
         private void _initDebugStreamWriter()
         {
             StringEventStream stream = new StringEventStream(Encoding.UTF8);
-            Out = new StreamWriter(stream);
+            Out = new StreamWriter(stream) { AutoFlush = true };
             stream.Wrote += delegate(StringEventStream sender, StringEventStream.WroteEventArgs e)
             {
                 if (consoleHelper == null)
@@ -539,6 +540,10 @@ namespace Tordadex.Text.Scripting
                     // function's own.
                     ScriptingFunction.DoFunctionEventArgs e = new ScriptingFunction.DoFunctionEventArgs(functionArgs, Out, new ScriptingFunction.DoFunctionEventResult());
                     func.ExecFunction(e);
+                    if (!e.Result.Success)
+                    {
+                        throw new TordadexArgumentException("関数 '" + functionName + "' の実行に失敗しました。", e.Result.Exception);
+                    }
                     result = e.Result.Value;
                 }
                 else
