@@ -96,10 +96,14 @@ namespace Tordadex.IniHandler
             functionProcessor = GetDefaultFunctionProcessor(path, this);
 
             var f = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
-            _loadFrom(f);
-            // The stream is only closed on success; an exception thrown by _loadFrom leaves it
-            // open until finalization.
-            f.Close();
+            try
+            {
+                _loadFrom(f);
+            }
+            finally
+            {
+                f.Close();
+            }
         }
 
         public IniFile(string path)
@@ -166,15 +170,13 @@ namespace Tordadex.IniHandler
         {
             var reader = new StreamReader(s, defaultEncoding);
             // Entries that appear before any header are written to a section named "unknown",
-            // which must already exist, because the lookup throws TordadexKeyNotFoundException
-            // otherwise.
+            // which is created like any other section.
             string currentSection = "unknown";
             var commentBuffer = new List<string>();
             // Counts blank lines since the most recent comment, i.e. the gap between a section's
             // comments and its header.
             int preCommentsPostLine = 0;
-            // Zero-based counter, so the line numbers in read errors are one less than editor line
-            // numbers.
+            // Zero-based counter; read errors report _i + 1, the editor's line number.
             int _i = 0;
             while (!reader.EndOfStream)
             {
@@ -193,9 +195,9 @@ namespace Tordadex.IniHandler
                     for (int i = 0; i < commentOutSigns.Count; i++)
                     {
                         string sign = commentOutSigns[i];
-                        // Substring throws ArgumentOutOfRangeException when a line is shorter than
-                        // a marker, e.g. the one-character line "x" tested against "//".
-                        string maxlen = line.Substring(0, sign.Length);
+                        // A line shorter than a marker, e.g. "x" tested against "//", is compared
+                        // whole.
+                        string maxlen = line.Substring(0, Math.Min(sign.Length, line.Length));
                         if (sign == maxlen)
                         {
                             isCommentOut = true;
@@ -216,7 +218,7 @@ namespace Tordadex.IniHandler
                             //セクションの良し
                             if (line[line.Length - 1] != ']')
                             {
-                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でセクション名の閉じ括弧が正しく記述されていません。", _i));
+                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でセクション名の閉じ括弧が正しく記述されていません。", _i + 1));
                             }
                             // For "[Main]" this takes the text between the brackets: "Main".
                             currentSection = line.Substring(1, line.Length - 2);
@@ -245,7 +247,7 @@ namespace Tordadex.IniHandler
                             var key_value = new List<string>(line.Split('='));
                             if (key_value.Count <= 1)
                             {
-                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でキーと値が正しく記述されていません。", _i));
+                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でキーと値が正しく記述されていません。", _i + 1));
                             }
 
                             string key = key_value[0].Trim(' ');
@@ -256,7 +258,7 @@ namespace Tordadex.IniHandler
 
                             // Replaces any earlier entry with the same key, so the last duplicate
                             // wins and moves to the end of the section.
-                            sections[currentSection].Values[key] = new IniValue(key, value);
+                            SetValue(currentSection, key, value);
                         }
                     }
                 }
@@ -411,9 +413,10 @@ namespace Tordadex.IniHandler
         {
             var ms = new MemoryStream();
             Save(ms);
-            // Decoded with the same encoding used for writing. Any preamble that StreamWriter
-            // emitted stays at the start of the returned string.
-            string dat = defaultEncoding.GetString(ms.ToArray());
+            // Decoded with the same encoding used for writing; StreamReader drops any preamble
+            // that StreamWriter emitted.
+            ms.Position = 0;
+            string dat = new StreamReader(ms, defaultEncoding).ReadToEnd();
             return dat;
         }
 
@@ -457,8 +460,8 @@ namespace Tordadex.IniHandler
                         success = false;
                         exception = ex;
                     }
-                    // Failures are reported through Result, and the function never throws; the
-                    // value is "" when lookup fails.
+                    // Failures are reported through Result, and the function never throws;
+                    // FunctionProcessor then throws them.
                     e.Result.Success = success;
                     e.Result.Exception = exception;
                     e.Result.Value = value;

@@ -27,6 +27,9 @@ namespace Tordadex.IniHandler
         /// </summary>
         void _setIniSection(string name, IniSection value)
         {
+            // A null section, or one owned elsewhere than under this name, is refused by Add
+            // before the existing section is removed or the new one renamed.
+            if (value == null || value.Owner != null && !(ContainsName(name) && _getIniSection(name) == value)) { Add(value); }
             if (ContainsName(name)) { Remove(name); }
             if (name != null) { value.Name = name; }
             Add(value);

@@ -26,6 +26,9 @@ namespace Tordadex.IniHandler
         /// </summary>
         void _setIniValue(string name, IniValue value)
         {
+            // A null entry, or one owned elsewhere than under this key, is refused by Add before
+            // the existing entry is removed or the new one renamed.
+            if (value == null || value.Owner != null && !(ContainsName(name) && _getIniValue(name) == value)) { Add(value); }
             if (ContainsName(name)) { Remove(name); }
             if (name != null) { value.Key = name; }
             Add(value);

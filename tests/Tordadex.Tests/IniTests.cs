@@ -37,6 +37,12 @@ namespace Tordadex.Tests
                 File.ReadAllText(saved, sjis));
             Assert.Equal(saved, new IniFile(saved).GetValue("New", "k"));
             Assert.Throws<System.InvalidOperationException>(() => ini.CommentOutSigns.Add("--"));
+
+            Assert.Throws<TordadexArgumentException>(() => ini.Sections["Main"].Values["eq"] = ini.Sections["New"].Values["k"]);
+            Assert.Equal("a=b", ini.GetValue("Main", "eq"));
+            Assert.Throws<TordadexArgumentException>(() => ini.Sections["Sub"] = ini.Sections["New"]);
+            Assert.Equal("1", ini.GetValue("Sub", "key"));
+            Assert.Equal(path, ini.GetValue("New", "k"));
         }
 
         [Fact]
@@ -49,9 +55,9 @@ namespace Tordadex.Tests
         {
             var sjis = Encoding.GetEncoding("Shift_JIS");
             Stream Text(string s) => new MemoryStream(sjis.GetBytes(s));
-            Assert.Contains(" 1 ", Assert.Throws<TordadexIniHandlerReadException>(() => new IniFile(Text("[A]\n[Bad\n"))).Message);
-            Assert.Contains(" 1 ", Assert.Throws<TordadexIniHandlerReadException>(() => new IniFile(Text("[A]\nnovalue\n"))).Message);
-            Assert.Throws<TordadexKeyNotFoundException>(() => new IniFile(Text("k=v\n")));
+            Assert.Contains(" 2 ", Assert.Throws<TordadexIniHandlerReadException>(() => new IniFile(Text("[A]\n[Bad\n"))).Message);
+            Assert.Contains(" 2 ", Assert.Throws<TordadexIniHandlerReadException>(() => new IniFile(Text("[A]\nnovalue\n"))).Message);
+            Assert.Equal("v", new IniFile(Text("k=v\n")).GetValue("unknown", "k"));
             var custom = new IniFile(Text("--note\n[A]\n#k=v\n"), sjis, new List<string> { "--" });
             Assert.Equal("v", custom.GetValue("A", "#k"));
             Assert.Equal(new[] { "note" }, custom.Sections["A"].PreComments);
