@@ -43,6 +43,7 @@ namespace Tordadex.Tests
             Assert.Equal(1, clicks);
 
             view.Items.RemoveAt(0);
+            Assert.Equal(1, view.SelectedIndex);
             Assert.Equal(new[] { "b", "c" }, Elements(view).Select(e => e.Text));
             Assert.Equal(new[] { 0, 35 }, Elements(view).Select(e => e.Top));
             view.SelectedIndex = 0;

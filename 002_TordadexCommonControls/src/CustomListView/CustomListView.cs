@@ -24,8 +24,8 @@ namespace Tordadex.CommonControls.CustomListView {
 
         private int __selectedIndex;
         /// <summary>
-        /// Set whenever an element is inserted or removed, because __selectedIndex is not shifted
-        /// then and may point at the wrong element.
+        /// Set whenever an element is inserted or removed; the next selection change then
+        /// deselects every element.
         /// </summary>
         private bool __changedElements;
 
@@ -43,6 +43,7 @@ namespace Tordadex.CommonControls.CustomListView {
                     throw new TordadexCustomControlInvalidOperationException("無効な型がItemTypeへ指定されました。ItemTypeに指定される型はCustomListViewElementクラスを継承している必要があります。");
                 }
                 itemControlType = value;
+                ItemControlTypeChanged(this, EventArgs.Empty);
             }
         }
 
@@ -75,8 +76,8 @@ namespace Tordadex.CommonControls.CustomListView {
                 return __selectedIndex;
             }
             set {
-                // After an insert or remove, the stored index can be stale, so every element is
-                // deselected instead of only the one at the old index.
+                // After an insert or remove, every element is deselected instead of only the one
+                // at the stored index.
                 if (__selectedIndex >= 0) {
                     if (__changedElements) {
                         foreach (CustomListViewElement e in elements) {
@@ -161,6 +162,10 @@ namespace Tordadex.CommonControls.CustomListView {
             element.ApplyItemInfo(itemInfo);
             element.DeselectElement();
             elements.Insert(index, element);
+            // The selected row moves down when a row is inserted at or above it.
+            if (__selectedIndex >= index) {
+                __selectedIndex++;
+            }
             itemInfo.TextChanged += itemTextChangedProc;
             element.Click += elementClickProc;
             mainPanel.Controls.Add(element);
@@ -180,6 +185,12 @@ namespace Tordadex.CommonControls.CustomListView {
         private void removeElement(int index, CustomListViewItem itemInfo) {
             CustomListViewElement element = elements[index];
             elements.Remove(element);
+            // Removing the selected row clears the selection; removing a row above it moves it up.
+            if (__selectedIndex == index) {
+                __selectedIndex = -1;
+            } else if (__selectedIndex > index) {
+                __selectedIndex--;
+            }
             // A null item is tolerated here, and the text handler is only detached when one is
             // given.
             if (itemInfo != null) {
@@ -193,6 +204,7 @@ namespace Tordadex.CommonControls.CustomListView {
                     elements[i].Top = calcurateElementTop(element.Height, mainPanel.AutoScrollPosition.Y, i);
                 }
             }
+            element.Dispose();
             __changedElements = true;
         }
 

@@ -58,8 +58,10 @@ namespace Tordadex.CommonControls.CustomListView {
                 // Semi-transparent blue fill with a stronger border marks the selected row.
                 Color fill = Color.FromArgb(60, 40, 40, 250);
                 Color line = Color.FromArgb(100, 10, 10, 230);
-                e.Graphics.FillRectangle(new SolidBrush(fill), ClientRectangle);
-                e.Graphics.DrawRectangle(new Pen(line, 2), this.ClientRectangle);
+                using (SolidBrush brush = new SolidBrush(fill))
+                    e.Graphics.FillRectangle(brush, ClientRectangle);
+                using (Pen pen = new Pen(line, 2))
+                    e.Graphics.DrawRectangle(pen, this.ClientRectangle);
             }
         }
 
