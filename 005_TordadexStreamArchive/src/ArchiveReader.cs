@@ -123,7 +123,16 @@ namespace Tordadex.StreamArchive
 		{
 			this.archivePath = archivePath ;
 			
-			_loadArchive();
+			try
+			{
+				_loadArchive();
+			}
+			catch
+			{
+				// 開いたファイルを閉じてから例外を送出する。
+				if( stream != null ) stream.Close();
+				throw;
+			}
 			
 			closed = false;
 		}
@@ -506,6 +515,8 @@ namespace Tordadex.StreamArchive
 			// 展開先ディレクトリの絶対パス。
 			string baseFullPath = Path.GetFullPath( dir );
 			
+			// 全てのアイテムを確かめてから、展開先のファイルを作る。
+			List<KeyValuePair<IArchiveItem, string>> outputs = new List<KeyValuePair<IArchiveItem, string>>();
 			foreach( IArchiveItem fi in items )
 			{
 				string output = dir + fi.ItemFileName ;
@@ -523,9 +534,14 @@ namespace Tordadex.StreamArchive
 					throw new StreamArchiveIOException( "展開先のファイルがすでに存在しています。\n" + output );
 				}
 				
+				outputs.Add( new KeyValuePair<IArchiveItem, string>( fi , output ) );
+			}
+			
+			foreach( KeyValuePair<IArchiveItem, string> o in outputs )
+			{
 				copyJob.Jobs.Add(
-					fi.GetStream() ,
-					new FileStream( output , FileMode.Create , FileAccess.Write , FileShare.None )
+					o.Key.GetStream() ,
+					new FileStream( o.Value , FileMode.Create , FileAccess.Write , FileShare.None )
 				);
 			}
 			

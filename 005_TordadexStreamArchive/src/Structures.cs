@@ -63,7 +63,8 @@ namespace Tordadex.StreamArchive
 			if( splitedPath.Length >= 3 ) throw new StreamArchiveArgumentException( "無効なパスです。" );
 			
 			this.FilePath = splitedPath[ 0 ];
-			if( 2 <= splitedPath.Length ) this.ItemFileName = splitedPath[ 1 ];
+			// アイテム名のないパスなら、以前のアイテム名を消す。
+			this.ItemFileName = ( 2 <= splitedPath.Length ) ? splitedPath[ 1 ] : "";
 			
 		}
 

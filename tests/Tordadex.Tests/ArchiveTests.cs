@@ -71,7 +71,9 @@ namespace Tordadex.Tests
                 copier.AllDestStreamsDispose();
                 Assert.Equal("AAA", File.ReadAllText(Path.Combine(outDir, "a.txt")));
                 Assert.Equal(5000, new FileInfo(Path.Combine(outDir, "b.txt")).Length);
+                File.Delete(Path.Combine(outDir, "a.txt"));
                 Assert.Throws<StreamArchiveIOException>(() => reader.GetStreamCopierForAllExtract(outDir, false));
+                Assert.False(File.Exists(Path.Combine(outDir, "a.txt")));
                 Assert.Throws<StreamArchiveDirectoryNotFoundException>(() => reader.GetStreamCopierForAllExtract(Path.Combine(dir, "none"), true));
             }
             var cwd = Environment.CurrentDirectory;
@@ -130,6 +132,9 @@ namespace Tordadex.Tests
             Assert.Equal("item.txt", cp.ItemFileName);
             Assert.True(cp.IsItemPath);
             Assert.False(new ContentPath("/data/a.arc").IsItemPath);
+            cp.ContentFullPath = "/data/b.txt";
+            Assert.Equal("/data/b.txt", cp.ContentFullPath);
+            Assert.False(cp.IsItemPath);
             Assert.Equal("/x#y", new ContentPath("/x", "y").ContentFullPath);
             Assert.Throws<StreamArchiveArgumentException>(() => new ContentPath("a#b#c"));
             Assert.Throws<StreamArchiveArgumentException>(() => { var p = new ContentPath(); p.FilePath = "a#b"; });
