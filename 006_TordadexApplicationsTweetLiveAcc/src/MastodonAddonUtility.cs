@@ -73,8 +73,9 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.MastodonAddon
             propInfo["author"] = "unknown";
             propInfo["authorContact"] = "";
             propInfo["authorWebsite"] = "";
-            // The "r" format writes RFC 1123 text, which the invariant culture can parse back.
-            propInfo["createDatetime"] = createDatetime.ToString("r");
+            // The "r" format writes RFC 1123 text labelled GMT, which the invariant culture can
+            // parse back, so the local time is converted to UTC first.
+            propInfo["createDatetime"] = createDatetime.ToUniversalTime().ToString("r");
 
             var propInfoStream = new MemoryStream();
             binConverter.WriteDictionary(propInfo, propInfoStream);

@@ -291,6 +291,7 @@ namespace Tordadex.Applications.TweetLive.UserInterface
             form.servicePanel_serviceListView.SelectedIndex = 0;
 
             form.ShowDialog();
+            form.Dispose();
             // Null when the wizard was cancelled, because the account is assigned only in the
             // Authenticate step.
             return account;

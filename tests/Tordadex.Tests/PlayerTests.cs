@@ -46,13 +46,13 @@ namespace Tordadex.Tests
         }
 
         [Fact]
-        public void StoppedPlayerAndMissingTrackGiveNotPlaying()
+        public void StoppedPlayerGivesPauseAndMissingTrackNotPlaying()
         {
             SetTrack("state=stopped\nname=Song\nalbum=Record\n");
             var client = new TweetLiveItunesClient();
             client.Initialize();
             var stopped = client.GetCurrentPlayState();
-            Assert.Equal(MediaPlayingState.NotPlaying, stopped.MediaPlayingState);
+            Assert.Equal(MediaPlayingState.Pause, stopped.MediaPlayingState);
             Assert.Equal("Song", stopped.MediaInformation.Title);
             Assert.Null(stopped.MediaInformation.AlbumArtwork);
 

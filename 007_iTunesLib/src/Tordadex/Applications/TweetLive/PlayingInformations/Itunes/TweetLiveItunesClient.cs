@@ -138,8 +138,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
                 lock (locker)
                 {
                     mediaPlayingState = MediaPlayingState.Playing;
-                    // A track with a stopped player is marked Pause first; the check after the
-                    // lock can overwrite this.
+                    // A track with a stopped player is paused.
                     if (itunes.PlayerState == ITPlayerState.ITPlayerStateStopped)
                     {
                         mediaPlayingState = MediaPlayingState.Pause;
@@ -250,11 +249,11 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
             }
 
             // Read again after the lock so the final state follows the player: Stopped becomes
-            // NotPlaying even for a paused track, and fast-forward or rewind keep the earlier
-            // value.
+            // NotPlaying with no track and Pause with one, and fast-forward or rewind keep the
+            // earlier value.
             if (itunes.PlayerState == ITPlayerState.ITPlayerStateStopped)
             {
-                mediaPlayingState = MediaPlayingState.NotPlaying;
+                mediaPlayingState = track == null ? MediaPlayingState.NotPlaying : MediaPlayingState.Pause;
             }
             else if (itunes.PlayerState == ITPlayerState.ITPlayerStatePlaying)
             {
