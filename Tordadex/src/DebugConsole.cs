@@ -358,18 +358,18 @@ namespace Tordadex
                 throw new DebugConsoleException("文字列のセンタリングに失敗しました。センタリング時に使用する文字(patChar)は、半角でなければなりません。");
             }
 
-            ulong bc = (ulong)message.GetByteCharCount();
-            if (enableWidth < (int)bc)
+            int bc = message.GetByteCharCount();
+            if (enableWidth < bc)
             {
                 throw new DebugConsoleException("文字列のセンタリングに失敗しました。指定された文字列は有効幅には入りきらない文字数です。");
             }
 
             // Example: width 68 and a 20-column message give 34 - 10 = 24, so each side gets 23
             // fill characters.
-            long ret = enableWidth / 2 - ((long)bc + 1) / 2;
+            int ret = enableWidth / 2 - (bc + 1) / 2;
 
             // A message wider than about enableWidth - 2 gets no fill instead of a negative count.
-            string patternStr = new string(patChar, Math.Max((int)ret - 1, 0));
+            string patternStr = new string(patChar, Math.Max(ret - 1, 0));
 
             //センタリングした文字列を生成
             string ret_s = patternStr + message + patternStr;
@@ -390,16 +390,16 @@ namespace Tordadex
                 throw new DebugConsoleException("文字列のセンタリングに失敗しました。センタリング時に使用する文字(patChar)は、半角でなければなりません。");
             }
 
-            ulong bc = (ulong)message.GetByteCharCount();
-            if (enableWidth < (int)bc)
+            int bc = message.GetByteCharCount();
+            if (enableWidth < bc)
             {
                 throw new DebugConsoleException("文字列のセンタリングに失敗しました。指定された文字列は有効幅には入りきらない文字数です。");
             }
 
-            long ret = enableWidth - (long)bc;
+            int ret = enableWidth - bc;
 
             // Three columns fewer than the gap; a gap under 3 gets no fill.
-            string patternStr = new string(patChar, Math.Max((int)ret - 3, 0));
+            string patternStr = new string(patChar, Math.Max(ret - 3, 0));
 
             //右詰めした文字列を生成
             string ret_s = patternStr + message;

@@ -78,8 +78,8 @@ namespace Tordadex
         /// <param name="softwareTitle">アプリケーションタイトル</param>
         /// <param name="assemblyPath">アセンブリのパス</param>
         /// <param name="enableDebugMode">デバッグモードの有無</param>
-        /// <param name="restertParameter">再起動の引数</param>
-        public static void RunHandler(Exception ex, string message, string softwareTitle, string assemblyPath, bool enableDebugMode, string restertParameter)
+        /// <param name="restartParameter">再起動の引数</param>
+        public static void RunHandler(Exception ex, string message, string softwareTitle, string assemblyPath, bool enableDebugMode, string restartParameter)
         {
             lock (lockThis)
             {
@@ -92,7 +92,7 @@ namespace Tordadex
                     assemblyPath,
                     message,
                     enableDebugMode,
-                    restertParameter);
+                    restartParameter);
 
                 // The path comes from TordadexUtility; Initialize exits beforehand when that
                 // file does not exist.

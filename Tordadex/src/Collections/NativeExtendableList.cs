@@ -97,12 +97,12 @@ namespace Tordadex.Collections
         {
             // Doubles the capacity, for example 256 to 512, and grows 0 to 1; all old slots are
             // copied, including any beyond count.
-            T[] before = new T[Math.Max(this.array.Length * 2, 1)];
+            T[] extended = new T[Math.Max(this.array.Length * 2, 1)];
             for (int i = 0; i < this.array.Length; i++)
             {
-                before[i] = this.array[i];
+                extended[i] = this.array[i];
             }
-            this.array = before;
+            this.array = extended;
         }
 
         /// <summary>

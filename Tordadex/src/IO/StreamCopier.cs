@@ -122,7 +122,7 @@ namespace Tordadex.IO
             }
 
             foreach ( var i in lockStreams )
-                Monitor.Enter( (Object)i );
+                Monitor.Enter( i );
 
             return lockStreams;
         }
@@ -139,12 +139,7 @@ namespace Tordadex.IO
 
         private void _copy()
         {
-            CopyStreamJobDictionary jobs = this.jobs;
-
-            // Boxについて
-            // https://www.atmarkit.co.jp/fdotnet/beginner_selfstudy/selfstudy_dotnet01/dotnet01_02.html 引用
-
-            Monitor.Enter( (Object)jobs );
+            Monitor.Enter( this.jobs );
             try
             {
                 List<Stream> lockStreams = this._lockAllStreams();
@@ -210,7 +205,7 @@ namespace Tordadex.IO
             }
             finally
             {
-                Monitor.Exit( (Object)jobs );
+                Monitor.Exit( this.jobs );
             }
         }
 

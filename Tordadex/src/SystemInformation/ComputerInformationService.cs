@@ -142,16 +142,16 @@ namespace Tordadex.SystemInformation
             /// <summary>
             /// MemoryInformation型の新しいインスタンスを初期化します
             /// </summary>
-            /// <param name="tp">総物理メモリ</param>
-            /// <param name="ap">空物理メモリ</param>
-            /// <param name="tv">総仮想メモリ</param>
-            /// <param name="av">空仮想メモリ</param>
-            public MemoryInformation(long tp, long ap, long tv, long av)
+            /// <param name="totalPhysicalMemory">総物理メモリ</param>
+            /// <param name="availablePhysicalMemory">空物理メモリ</param>
+            /// <param name="totalVirtualMemory">総仮想メモリ</param>
+            /// <param name="availableVirtualMemory">空仮想メモリ</param>
+            public MemoryInformation(long totalPhysicalMemory, long availablePhysicalMemory, long totalVirtualMemory, long availableVirtualMemory)
             {
-                this.totalPhysicalMemory = tp;
-                this.availablePhysicalMemory = ap;
-                this.totalVirtualMemory = tv;
-                this.availableVirtualMemory = av;
+                this.totalPhysicalMemory = totalPhysicalMemory;
+                this.availablePhysicalMemory = availablePhysicalMemory;
+                this.totalVirtualMemory = totalVirtualMemory;
+                this.availableVirtualMemory = availableVirtualMemory;
             }
         }
     }
