@@ -147,7 +147,7 @@ namespace Tordadex.CommonControls.CustomListView {
         /// Rows are stacked at a fixed pitch of height plus span. Example: height 30, span 5, index
         /// 2, scroll 0 gives top 70; scrollTop is the negative AutoScrollPosition.Y.
         /// </summary>
-        private int calcurateElementTop(int height, int scrollTop, int index) {
+        private int calculateElementTop(int height, int scrollTop, int index) {
             int top = height * index + scrollTop;
             if (index >= 1) {
                 top += elementSpan * index;
@@ -172,7 +172,7 @@ namespace Tordadex.CommonControls.CustomListView {
             // Only rows from the insert point onward move; rows above keep their tops. The new
             // element's height is used for every row, so rows are assumed equal in height.
             for (int i = index; i < elements.Count; i++) {
-                elements[i].Top = calcurateElementTop(element.Height, mainPanel.AutoScrollPosition.Y, i);
+                elements[i].Top = calculateElementTop(element.Height, mainPanel.AutoScrollPosition.Y, i);
             }
             adjustElementsWidth();
             __changedElements = true;
@@ -201,7 +201,7 @@ namespace Tordadex.CommonControls.CustomListView {
             // Rows after the removed one shift up by one slot, using the removed element's height.
             if (elements.Count >= 1) {
                 for (int i = index; i < elements.Count; i++) {
-                    elements[i].Top = calcurateElementTop(element.Height, mainPanel.AutoScrollPosition.Y, i);
+                    elements[i].Top = calculateElementTop(element.Height, mainPanel.AutoScrollPosition.Y, i);
                 }
             }
             element.Dispose();
