@@ -65,7 +65,6 @@ namespace Tordadex.ExElements
         {
             using (var ms = new MemoryStream())
             {
-                ms.Position = 0;
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Serialize(ms, this);
                 return ms.ToArray();
@@ -79,9 +78,9 @@ namespace Tordadex.ExElements
         {
             MemoryStream mem = new MemoryStream(buf);
             BinaryFormatter formatter = new BinaryFormatter();
-            var en = (ExceptionInformation)formatter.Deserialize(mem);
+            var information = (ExceptionInformation)formatter.Deserialize(mem);
             mem.Close();
-            return en;
+            return information;
         }
     }
 }
