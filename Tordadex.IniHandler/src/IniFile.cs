@@ -176,8 +176,8 @@ namespace Tordadex.IniHandler
             // Counts blank lines since the most recent comment, i.e. the gap between a section's
             // comments and its header.
             int preCommentsPostLine = 0;
-            // Zero-based counter; read errors report _i + 1, the editor's line number.
-            int _i = 0;
+            // Zero-based counter; read errors report lineIndex + 1, the editor's line number.
+            int lineIndex = 0;
             while (!reader.EndOfStream)
             {
                 // Only spaces are trimmed; tabs and other whitespace stay part of keys, values and
@@ -197,8 +197,8 @@ namespace Tordadex.IniHandler
                         string sign = commentOutSigns[i];
                         // A line shorter than a marker, e.g. "x" tested against "//", is compared
                         // whole.
-                        string maxlen = line.Substring(0, Math.Min(sign.Length, line.Length));
-                        if (sign == maxlen)
+                        string lineHead = line.Substring(0, Math.Min(sign.Length, line.Length));
+                        if (sign == lineHead)
                         {
                             isCommentOut = true;
                             // The marker is removed but the remaining text is not trimmed, so "#
@@ -218,7 +218,7 @@ namespace Tordadex.IniHandler
                             //セクションの良し
                             if (line[line.Length - 1] != ']')
                             {
-                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でセクション名の閉じ括弧が正しく記述されていません。", _i + 1));
+                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でセクション名の閉じ括弧が正しく記述されていません。", lineIndex + 1));
                             }
                             // For "[Main]" this takes the text between the brackets: "Main".
                             currentSection = line.Substring(1, line.Length - 2);
@@ -247,7 +247,7 @@ namespace Tordadex.IniHandler
                             var key_value = new List<string>(line.Split('='));
                             if (key_value.Count <= 1)
                             {
-                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でキーと値が正しく記述されていません。", _i + 1));
+                                throw new TordadexIniHandlerReadException(string.Format("INIファイルの {0} 行目でキーと値が正しく記述されていません。", lineIndex + 1));
                             }
 
                             string key = key_value[0].Trim(' ');
@@ -262,7 +262,7 @@ namespace Tordadex.IniHandler
                         }
                     }
                 }
-                _i++;
+                lineIndex++;
             }
         }
 
@@ -416,8 +416,7 @@ namespace Tordadex.IniHandler
             // Decoded with the same encoding used for writing; StreamReader drops any preamble
             // that StreamWriter emitted.
             ms.Position = 0;
-            string dat = new StreamReader(ms, defaultEncoding).ReadToEnd();
-            return dat;
+            return new StreamReader(ms, defaultEncoding).ReadToEnd();
         }
 
         /// <summary>

@@ -11,11 +11,11 @@ namespace Tordadex.IniHandler
     {
         IniSection _getIniSection(string name)
         {
-            foreach (IniSection value in this)
+            foreach (IniSection section in this)
             {
-                if (value.Name == name)
+                if (section.Name == name)
                 {
-                    return value;
+                    return section;
                 }
             }
             throw new TordadexKeyNotFoundException("指定されたセクション名 '" + name + "' のセクションはコレクションに含まれていません。");
@@ -80,11 +80,11 @@ namespace Tordadex.IniHandler
 
         public bool Remove(string name)
         {
-            foreach (IniSection i in this)
+            foreach (IniSection section in this)
             {
-                if (i.Name == name)
+                if (section.Name == name)
                 {
-                    return Remove(i);
+                    return Remove(section);
                 }
             }
             return false;

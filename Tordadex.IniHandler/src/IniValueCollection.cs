@@ -38,9 +38,9 @@ namespace Tordadex.IniHandler
 
         public bool ContainsName(string name)
         {
-            foreach (IniValue section in this)
+            foreach (IniValue value in this)
             {
-                if (section.Key == name)
+                if (value.Key == name)
                 {
                     return true;
                 }
