@@ -250,7 +250,6 @@ namespace Tordadex.StreamArchive
 				
 				
 				// 文字エンコーダを用意。
-				Encoding utf8 = System.Text.Encoding.UTF8;
 				Encoding sjis = System.Text.Encoding.GetEncoding( 932 );
 				
 				
@@ -366,18 +365,6 @@ namespace Tordadex.StreamArchive
 
 				
 				//
-				// メタデータの合計サイズを計算。
-				//
-
-				ulong dummySize = 0 ;
-
-				foreach( ulong t in metaDataSizes )
-				{
-					dummySize += t;
-				}
-				
-				
-				//
 				// ダミーバイト配列を生成。
 				//
 
@@ -451,8 +438,6 @@ namespace Tordadex.StreamArchive
 					}
 				}
 
-				converter.GetBytes( streamCounter );
-
 				
 				// strListSession生成のための前準備。
 				MemoryStream strListSession = new MemoryStream();
@@ -464,7 +449,7 @@ namespace Tordadex.StreamArchive
 				
 				foreach( ulong val in streamMetaDataOffsets ) // 各ストリーム情報リストのオフセット(8n)バイト。
 				{
-					strListSessionWriter.Write( converter.GetBytes( (ulong)val ) );
+					strListSessionWriter.Write( converter.GetBytes( val ) );
 				}
 				
 				// ストリームメタデータセッション

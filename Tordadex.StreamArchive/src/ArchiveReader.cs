@@ -393,13 +393,13 @@ namespace Tordadex.StreamArchive
 
 
 				// プロパティを編集して情報を纏める。
-				ContentPath rcp = new ContentPath( archivePath , fileName );
+				ContentPath contentPath = new ContentPath( archivePath , fileName );
 
 				// 個別ファイル情報を出力。
 				DebugService.Output( string.Format( "M:{0:000,000}/S:{1:000,000}/L:{2:000,000}, A:\"{3}\"" , streamOffsets[ i ] , startOffset , dataLength , 25 < fileName.Length ? fileName.Substring( 0 , 22 ) + "..." : fileName ) );
 
 				// アイテム追加
-				ArchiveItem item = new ArchiveItem( stream , fileNumber , startOffset , dataLength , rcp , fileType , fileAttributes );
+				ArchiveItem item = new ArchiveItem( stream , fileNumber , startOffset , dataLength , contentPath , fileType , fileAttributes );
 				items.Add( item );
 			}
 			
