@@ -8,7 +8,7 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.MastodonAddon
     /// fixed, so one class can stand for any compatible server.
     /// </summary>
     public class TweetLiveMastodonAddonClient
-        : Mastodon.TweetLiveMastodonGereralClient
+        : Mastodon.TweetLiveMastodonGeneralClient
     {
         private string serviceName;
         private Image serviceIcon;

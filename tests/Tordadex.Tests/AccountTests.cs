@@ -76,7 +76,7 @@ namespace Tordadex.Tests
             return server;
         }
 
-        static string CodeFromAuthorizePage(TweetLiveMastodonGereralClient client)
+        static string CodeFromAuthorizePage(TweetLiveMastodonGeneralClient client)
         {
             var page = new WebClient().DownloadString(client.GetAuthorizeUrl());
             return Regex.Match(page, "<code id=\"code\">(\\w+)</code>").Groups[1].Value;
@@ -88,7 +88,7 @@ namespace Tordadex.Tests
             var server = StartMastodon(out int port);
             try
             {
-                var client = new TweetLiveMastodonGereralClient("http://127.0.0.1:" + port, "client-id", "client-secret", "svc");
+                var client = new TweetLiveMastodonGeneralClient("http://127.0.0.1:" + port, "client-id", "client-secret", "svc");
                 var code = CodeFromAuthorizePage(client);
                 var account = client.CreateAccountFromCode(code);
                 Assert.Equal("@alice@127.0.0.1:" + port, account.Name);
@@ -98,7 +98,7 @@ namespace Tordadex.Tests
                 Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)reused.Response).StatusCode);
                 Assert.Throws<WebException>(() => client.CreateAccountFromCode("wrong"));
 
-                var wrongSecret = new TweetLiveMastodonGereralClient("http://127.0.0.1:" + port, "client-id", "other", "svc");
+                var wrongSecret = new TweetLiveMastodonGeneralClient("http://127.0.0.1:" + port, "client-id", "other", "svc");
                 Assert.Throws<WebException>(() => wrongSecret.CreateAccountFromCode(CodeFromAuthorizePage(wrongSecret)));
             }
             finally

@@ -12,7 +12,7 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.Mastodon
     /// <summary>
     /// Mastodon インスタンスに OAuth (認可コード、アウトオブバンド) でサインインするクライアントです。
     /// </summary>
-    public class TweetLiveMastodonGereralClient : ITweetLiveClient
+    public class TweetLiveMastodonGeneralClient : ITweetLiveClient
     {
         public const string RedirectUri = "urn:ietf:wg:oauth:2.0:oob";
 
@@ -33,7 +33,7 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.Mastodon
         /// </summary>
         public string ServiceUrl => instanceHost.Contains("://") ? instanceHost.TrimEnd('/') : "https://" + instanceHost;
 
-        public TweetLiveMastodonGereralClient(string instanceHost, string clientId, string clientSecret, string serviceId)
+        public TweetLiveMastodonGeneralClient(string instanceHost, string clientId, string clientSecret, string serviceId)
         {
             this.instanceHost = instanceHost;
             this.consumerKey = clientId;
@@ -122,15 +122,15 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.Mastodon
     /// </summary>
     public class TweetLiveMastodonAccount : ITweetLiveAccount
     {
-        private TweetLiveMastodonGereralClient client;
+        private TweetLiveMastodonGeneralClient client;
         private string name;
         private string accessToken;
 
-        public TweetLiveMastodonGereralClient Client => client;
+        public TweetLiveMastodonGeneralClient Client => client;
         public string Name => name;
         public string AccessToken => accessToken;
 
-        public TweetLiveMastodonAccount(TweetLiveMastodonGereralClient client, string name, string accessToken)
+        public TweetLiveMastodonAccount(TweetLiveMastodonGeneralClient client, string name, string accessToken)
         {
             this.client = client;
             this.name = name;
