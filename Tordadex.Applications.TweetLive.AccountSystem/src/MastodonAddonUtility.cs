@@ -34,7 +34,7 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.MastodonAddon
             // Image.FromStream expects the stream to stay open for the image's lifetime, so the
             // item stream is not disposed here.
             var iconFileImage = Image.FromStream(iconFileItem);
-            var result = new TweetLiveMastodonAddonClient(
+            return new TweetLiveMastodonAddonClient(
                 dictionary["serviceName"],
                 dictionary["instanceHost"],
                 dictionary["clientId"],
@@ -42,7 +42,6 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.MastodonAddon
                 dictionary["serviceId"],
                 iconFileImage
                 );
-            return result;
         }
 
         public static void SaveToArchive(TweetLiveMastodonAddonClient client, ArchiveMaker archiveMaker)
