@@ -45,17 +45,17 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
                 // Only the trimmed copy is stored, so a trailing backslash never reaches the path
                 // built in GetCurrentPlayState. An empty value throws IndexOutOfRangeException
                 // here.
-                string dummy = value;
-                if (dummy[dummy.Length - 1] == '\\')
+                string trimmed = value;
+                if (trimmed[trimmed.Length - 1] == '\\')
                 {
-                    dummy = dummy.Substring(0, dummy.Length - 1);
+                    trimmed = trimmed.Substring(0, trimmed.Length - 1);
                 }
                 // The untrimmed value is tested, but either form names the same directory.
                 if (!Directory.Exists(value))
                 {
-                    throw new DirectoryNotFoundException("TweetLiveItunesClientの一時使用ディレクトリとして指定されたディレクトリが見つかりません。\n" + dummy);
+                    throw new DirectoryNotFoundException("TweetLiveItunesClientの一時使用ディレクトリとして指定されたディレクトリが見つかりません。\n" + trimmed);
                 }
-                temporaryDirectory = dummy;
+                temporaryDirectory = trimmed;
             }
         }
 
@@ -113,8 +113,7 @@ namespace Tordadex.Applications.TweetLive.PlayingInformations.Itunes
         {
             // Each raise builds a fresh snapshot; handlers receive a PlayState whose artwork they
             // are responsible for disposing.
-            PlayState dummy = GetCurrentPlayState();
-            UpdateState(this, new PlayStateClientEventArgs(dummy));
+            UpdateState(this, new PlayStateClientEventArgs(GetCurrentPlayState()));
         }
 
         /// <summary>
