@@ -28,11 +28,11 @@ namespace Tordadex.Applications.TweetLive.UserInterface
         }
 
         private Panel startPanel;
-        private Label startPanel_label1;
-        private Panel startPanel_panel1;
+        private Label startPanel_messageLabel;
+        private Panel startPanel_imagePanel;
 
         private Panel servicePanel;
-        private Label servicePanel_label1;
+        private Label servicePanel_messageLabel;
         private CustomListView servicePanel_serviceListView;
 
         private Button nextButton;
@@ -45,7 +45,7 @@ namespace Tordadex.Applications.TweetLive.UserInterface
 
         private System.ComponentModel.IContainer components = null;
 
-        private CommonTopSmallBar commonTopSmallBar1;
+        private CommonTopSmallBar topBar;
 
         public AccountWizardForm()
         {
@@ -54,7 +54,7 @@ namespace Tordadex.Applications.TweetLive.UserInterface
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Icon = Icon.ExtractAssociatedIcon(EntryAssemblyInformation.Path);
 
-            commonTopSmallBar1.Text = "アカウント追加ウィザード";
+            topBar.Text = "アカウント追加ウィザード";
 
             var panelPoint = new Point(0, 60);
             var panelSize = new Size(600, 280);
@@ -65,20 +65,20 @@ namespace Tordadex.Applications.TweetLive.UserInterface
             startPanel.BackColor = Color.White;
             startPanel.Visible = true;
 
-            startPanel_label1 = new Label();
-            startPanel_label1.Text = "ようこそ" + "\n\n" +
+            startPanel_messageLabel = new Label();
+            startPanel_messageLabel.Text = "ようこそ" + "\n\n" +
                 "ウィザードを使用して、アカウントを認証・追加します。" + "\n" +
                 "案内に従って認証をおこなってください。";
-            startPanel_label1.Location = new Point(190, 10);
-            startPanel_label1.Size = new Size(500, 260);
-            startPanel_label1.AutoSize = false;
-            startPanel.Controls.Add(startPanel_label1);
+            startPanel_messageLabel.Location = new Point(190, 10);
+            startPanel_messageLabel.Size = new Size(500, 260);
+            startPanel_messageLabel.AutoSize = false;
+            startPanel.Controls.Add(startPanel_messageLabel);
 
-            startPanel_panel1 = new Panel();
-            startPanel_panel1.Location = new Point(10, 10);
-            startPanel_panel1.Size = new Size(150, 260);
-            startPanel_panel1.BackgroundImage = Properties.Resources.AccountWizard_StartImage1;
-            startPanel.Controls.Add(startPanel_panel1);
+            startPanel_imagePanel = new Panel();
+            startPanel_imagePanel.Location = new Point(10, 10);
+            startPanel_imagePanel.Size = new Size(150, 260);
+            startPanel_imagePanel.BackgroundImage = Properties.Resources.AccountWizard_StartImage1;
+            startPanel.Controls.Add(startPanel_imagePanel);
 
             this.Controls.Add(startPanel);
 
@@ -89,12 +89,12 @@ namespace Tordadex.Applications.TweetLive.UserInterface
             servicePanel.BackColor = Color.White;
             servicePanel.Visible = true;
 
-            servicePanel_label1 = new Label();
-            servicePanel_label1.Text = "サービスを選択してください。";
-            servicePanel_label1.Location = new Point(10, 10);
-            servicePanel_label1.Width = servicePanel.Width;
-            servicePanel_label1.Height = 30;
-            servicePanel.Controls.Add(servicePanel_label1);
+            servicePanel_messageLabel = new Label();
+            servicePanel_messageLabel.Text = "サービスを選択してください。";
+            servicePanel_messageLabel.Location = new Point(10, 10);
+            servicePanel_messageLabel.Width = servicePanel.Width;
+            servicePanel_messageLabel.Height = 30;
+            servicePanel.Controls.Add(servicePanel_messageLabel);
 
             servicePanel_serviceListView = new CustomListView();
             servicePanel_serviceListView.ItemControlType = typeof(CustomListViewServiceElement);
@@ -198,7 +198,7 @@ namespace Tordadex.Applications.TweetLive.UserInterface
                             // Relies on the list holding CustomListViewServiceItem entries with a
                             // selection, which the first item being selected before the dialog
                             // opens provides.
-                            var client = ((CustomListViewServiceItem)(object)form.servicePanel_serviceListView.SelectedItem).Client;
+                            var client = ((CustomListViewServiceItem)form.servicePanel_serviceListView.SelectedItem).Client;
                             account = client.CreateAccount();
 
                             form.Visible = true;
@@ -308,25 +308,25 @@ namespace Tordadex.Applications.TweetLive.UserInterface
 
         private void InitializeComponent()
         {
-            this.commonTopSmallBar1 = new Tordadex.Applications.TweetLive.UserInterface.Controls.CommonTopSmallBar();
+            this.topBar = new Tordadex.Applications.TweetLive.UserInterface.Controls.CommonTopSmallBar();
             this.SuspendLayout();
             // 
-            // commonTopSmallBar1
+            // topBar
             // 
-            this.commonTopSmallBar1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(176)))), ((int)(((byte)(196)))), ((int)(((byte)(246)))));
-            this.commonTopSmallBar1.Location = new System.Drawing.Point(0, 0);
-            this.commonTopSmallBar1.MaximumSize = new System.Drawing.Size(1000, 60);
-            this.commonTopSmallBar1.MinimumSize = new System.Drawing.Size(10, 60);
-            this.commonTopSmallBar1.Name = "commonTopSmallBar1";
-            this.commonTopSmallBar1.Size = new System.Drawing.Size(600, 60);
-            this.commonTopSmallBar1.TabIndex = 0;
+            this.topBar.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(176)))), ((int)(((byte)(196)))), ((int)(((byte)(246)))));
+            this.topBar.Location = new System.Drawing.Point(0, 0);
+            this.topBar.MaximumSize = new System.Drawing.Size(1000, 60);
+            this.topBar.MinimumSize = new System.Drawing.Size(10, 60);
+            this.topBar.Name = "topBar";
+            this.topBar.Size = new System.Drawing.Size(600, 60);
+            this.topBar.TabIndex = 0;
             // 
             // AccountWizardForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(597, 394);
-            this.Controls.Add(this.commonTopSmallBar1);
+            this.Controls.Add(this.topBar);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.Name = "AccountWizardForm";

@@ -18,9 +18,9 @@ namespace Tordadex.Applications.TweetLive.UserInterface
     {
         private System.ComponentModel.IContainer components = null;
 
-        private CommonTopSmallBar commonTopSmallBar1;
-        private MediaInformationBox mediaInformationBox1;
-        private SeparatorBar separatorBar1;
+        private CommonTopSmallBar topBar;
+        private MediaInformationBox mediaInformationBox;
+        private SeparatorBar separatorBar;
         private CustomListView historyListView;
         private Button addAccountButton;
 
@@ -68,10 +68,10 @@ namespace Tordadex.Applications.TweetLive.UserInterface
         private void showPlayState(PlayState state)
         {
             var info = state.MediaInformation;
-            mediaInformationBox1.MusicTitleText = info?.Title ?? "";
-            mediaInformationBox1.MusicArtistText = info?.Artist ?? "";
-            mediaInformationBox1.AlbumTitleText = info?.AlbumTitle ?? "";
-            mediaInformationBox1.AlbumArtwork = info?.AlbumArtwork;
+            mediaInformationBox.MusicTitleText = info?.Title ?? "";
+            mediaInformationBox.MusicArtistText = info?.Artist ?? "";
+            mediaInformationBox.AlbumTitleText = info?.AlbumTitle ?? "";
+            mediaInformationBox.AlbumArtwork = info?.AlbumArtwork;
 
             if (shownPlayState != null && !shownPlayStateInHistory)
                 shownPlayState.Dispose();
@@ -97,35 +97,35 @@ namespace Tordadex.Applications.TweetLive.UserInterface
 
         private void InitializeComponent()
         {
-            this.commonTopSmallBar1 = new Tordadex.Applications.TweetLive.UserInterface.Controls.CommonTopSmallBar();
-            this.mediaInformationBox1 = new Tordadex.Applications.TweetLive.UserInterface.Controls.MediaInformationBox();
-            this.separatorBar1 = new Tordadex.Applications.TweetLive.UserInterface.Controls.SeparatorBar();
+            this.topBar = new Tordadex.Applications.TweetLive.UserInterface.Controls.CommonTopSmallBar();
+            this.mediaInformationBox = new Tordadex.Applications.TweetLive.UserInterface.Controls.MediaInformationBox();
+            this.separatorBar = new Tordadex.Applications.TweetLive.UserInterface.Controls.SeparatorBar();
             this.historyListView = new Tordadex.CommonControls.CustomListView.CustomListView();
             this.addAccountButton = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
-            // commonTopSmallBar1
+            // topBar
             // 
-            this.commonTopSmallBar1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.commonTopSmallBar1.Location = new System.Drawing.Point(0, 0);
-            this.commonTopSmallBar1.Name = "commonTopSmallBar1";
-            this.commonTopSmallBar1.Size = new System.Drawing.Size(500, 60);
-            this.commonTopSmallBar1.TabIndex = 0;
-            this.commonTopSmallBar1.Text = "TweetLive";
+            this.topBar.Dock = System.Windows.Forms.DockStyle.Top;
+            this.topBar.Location = new System.Drawing.Point(0, 0);
+            this.topBar.Name = "topBar";
+            this.topBar.Size = new System.Drawing.Size(500, 60);
+            this.topBar.TabIndex = 0;
+            this.topBar.Text = "TweetLive";
             // 
-            // mediaInformationBox1
+            // mediaInformationBox
             // 
-            this.mediaInformationBox1.Location = new System.Drawing.Point(10, 70);
-            this.mediaInformationBox1.Name = "mediaInformationBox1";
-            this.mediaInformationBox1.Size = new System.Drawing.Size(480, 110);
-            this.mediaInformationBox1.TabIndex = 1;
+            this.mediaInformationBox.Location = new System.Drawing.Point(10, 70);
+            this.mediaInformationBox.Name = "mediaInformationBox";
+            this.mediaInformationBox.Size = new System.Drawing.Size(480, 110);
+            this.mediaInformationBox.TabIndex = 1;
             // 
-            // separatorBar1
+            // separatorBar
             // 
-            this.separatorBar1.Location = new System.Drawing.Point(10, 185);
-            this.separatorBar1.Name = "separatorBar1";
-            this.separatorBar1.Size = new System.Drawing.Size(480, 2);
-            this.separatorBar1.TabIndex = 2;
+            this.separatorBar.Location = new System.Drawing.Point(10, 185);
+            this.separatorBar.Name = "separatorBar";
+            this.separatorBar.Size = new System.Drawing.Size(480, 2);
+            this.separatorBar.TabIndex = 2;
             // 
             // historyListView
             // 
@@ -151,9 +151,9 @@ namespace Tordadex.Applications.TweetLive.UserInterface
             this.ClientSize = new System.Drawing.Size(500, 542);
             this.Controls.Add(this.addAccountButton);
             this.Controls.Add(this.historyListView);
-            this.Controls.Add(this.separatorBar1);
-            this.Controls.Add(this.mediaInformationBox1);
-            this.Controls.Add(this.commonTopSmallBar1);
+            this.Controls.Add(this.separatorBar);
+            this.Controls.Add(this.mediaInformationBox);
+            this.Controls.Add(this.topBar);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.Name = "MainForm";

@@ -12,8 +12,8 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
     public class CommonTopSmallBar : UserControl
     {
         private IContainer components;
-        private Panel panel1;
-        private Panel panel2;
+        private Panel backPanel;
+        private Panel backRightPanel;
         private Label mainLabel;
 
         // Constructor
@@ -54,31 +54,31 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
         #region コンポーネント デザイナで生成されたコード
         private void InitializeComponent()
         {
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.backPanel = new System.Windows.Forms.Panel();
+            this.backRightPanel = new System.Windows.Forms.Panel();
             this.mainLabel = new System.Windows.Forms.Label();
-            this.panel1.SuspendLayout();
+            this.backPanel.SuspendLayout();
             this.SuspendLayout();
             // 
-            // panel1
+            // backPanel
             // 
-            this.panel1.BackgroundImage = global::Tordadex.Applications.TweetLive.UserInterface.Properties.Resources.TopSmallBack;
-            this.panel1.Controls.Add(this.panel2);
-            this.panel1.Dock = System.Windows.Forms.DockStyle.Right;
-            this.panel1.Location = new System.Drawing.Point(550, 0);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(250, 60);
-            this.panel1.TabIndex = 0;
+            this.backPanel.BackgroundImage = global::Tordadex.Applications.TweetLive.UserInterface.Properties.Resources.TopSmallBack;
+            this.backPanel.Controls.Add(this.backRightPanel);
+            this.backPanel.Dock = System.Windows.Forms.DockStyle.Right;
+            this.backPanel.Location = new System.Drawing.Point(550, 0);
+            this.backPanel.Name = "backPanel";
+            this.backPanel.Size = new System.Drawing.Size(250, 60);
+            this.backPanel.TabIndex = 0;
             // 
-            // panel2
+            // backRightPanel
             // 
-            this.panel2.BackColor = System.Drawing.Color.Transparent;
-            this.panel2.BackgroundImage = global::Tordadex.Applications.TweetLive.UserInterface.Properties.Resources.TopBackRight;
-            this.panel2.Dock = System.Windows.Forms.DockStyle.Right;
-            this.panel2.Location = new System.Drawing.Point(50, 0);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(200, 60);
-            this.panel2.TabIndex = 0;
+            this.backRightPanel.BackColor = System.Drawing.Color.Transparent;
+            this.backRightPanel.BackgroundImage = global::Tordadex.Applications.TweetLive.UserInterface.Properties.Resources.TopBackRight;
+            this.backRightPanel.Dock = System.Windows.Forms.DockStyle.Right;
+            this.backRightPanel.Location = new System.Drawing.Point(50, 0);
+            this.backRightPanel.Name = "backRightPanel";
+            this.backRightPanel.Size = new System.Drawing.Size(200, 60);
+            this.backRightPanel.TabIndex = 0;
             // 
             // mainLabel
             // 
@@ -96,12 +96,12 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(176)))), ((int)(((byte)(196)))), ((int)(((byte)(246)))));
             this.Controls.Add(this.mainLabel);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.backPanel);
             this.MaximumSize = new System.Drawing.Size(1000, 60);
             this.MinimumSize = new System.Drawing.Size(10, 60);
             this.Name = "CommonTopSmallBar";
             this.Size = new System.Drawing.Size(800, 60);
-            this.panel1.ResumeLayout(false);
+            this.backPanel.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 

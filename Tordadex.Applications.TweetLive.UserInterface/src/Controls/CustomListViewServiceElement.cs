@@ -96,9 +96,9 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
             // Other item types only get the base text; the description and icon stay as they were.
             if (item is CustomListViewServiceItem)
             {
-                var itemS = (CustomListViewServiceItem)item;
-                this.DescriptionText = itemS.DescriptionText;
-                this.IconImage = itemS.ServiceIcon;
+                var serviceItem = (CustomListViewServiceItem)item;
+                this.DescriptionText = serviceItem.DescriptionText;
+                this.IconImage = serviceItem.ServiceIcon;
             }
         }
     }

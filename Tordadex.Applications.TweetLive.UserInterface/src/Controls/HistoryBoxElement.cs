@@ -81,15 +81,15 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
 
             if (item is HistoryBoxItem)
             {
-                var itemS = (HistoryBoxItem)item;
-                this.ArtistText = itemS.Artist;
-                this.AlbumText = itemS.Album;
+                var historyItem = (HistoryBoxItem)item;
+                this.ArtistText = historyItem.Artist;
+                this.AlbumText = historyItem.Album;
                 // The album follows the artist, so the text must be set first for AutoSize to
                 // update Width. Example: artist at 10 with width 60 puts the album at 80.
                 this.albumLabel.Left = artistLabel.Left + artistLabel.Width + 10;
 
                 // A button press is relayed to the item's PostButtonClick event.
-                this.postButton.Click += itemS.OnPostButtonClick;
+                this.postButton.Click += historyItem.OnPostButtonClick;
             }
         }
     }

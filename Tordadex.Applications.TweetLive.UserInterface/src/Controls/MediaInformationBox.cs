@@ -12,10 +12,10 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
     public class MediaInformationBox : UserControl
     {
         private IContainer components;
-        private Panel panel1;
+        private Panel artworkPanel;
         private Label TitleLabel;
-        private Label label1;
-        private Label label2;
+        private Label artistCaptionLabel;
+        private Label albumCaptionLabel;
         private Label ArtistLabel;
         private Label AlbumLabel;
 
@@ -40,9 +40,9 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
         // アルバムアートワーク
         public Image AlbumArtwork
         {
-            get { return this.panel1.BackgroundImage; }
+            get { return this.artworkPanel.BackgroundImage; }
             // With a null image the panel shows only its Control-colored background.
-            set { this.panel1.BackgroundImage = value; }
+            set { this.artworkPanel.BackgroundImage = value; }
         }
 
         // コンストラクタ
@@ -50,8 +50,8 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
         {
             this.InitializeComponent();
             // Zoom keeps the artwork's aspect ratio inside the square panel. This must follow
-            // InitializeComponent, because panel1 only exists after it runs.
-            this.panel1.BackgroundImageLayout = ImageLayout.Zoom;
+            // InitializeComponent, because artworkPanel only exists after it runs.
+            this.artworkPanel.BackgroundImageLayout = ImageLayout.Zoom;
         }
 
         // Resources are disposed here !!
@@ -70,21 +70,21 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
         /// </summary>
         private void InitializeComponent()
         {
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.artworkPanel = new System.Windows.Forms.Panel();
             this.TitleLabel = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.artistCaptionLabel = new System.Windows.Forms.Label();
+            this.albumCaptionLabel = new System.Windows.Forms.Label();
             this.ArtistLabel = new System.Windows.Forms.Label();
             this.AlbumLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
-            // panel1
+            // artworkPanel
             // 
-            this.panel1.BackColor = System.Drawing.SystemColors.Control;
-            this.panel1.Location = new System.Drawing.Point(12, 12);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(80, 80);
-            this.panel1.TabIndex = 0;
+            this.artworkPanel.BackColor = System.Drawing.SystemColors.Control;
+            this.artworkPanel.Location = new System.Drawing.Point(12, 12);
+            this.artworkPanel.Name = "artworkPanel";
+            this.artworkPanel.Size = new System.Drawing.Size(80, 80);
+            this.artworkPanel.TabIndex = 0;
             // 
             // TitleLabel
             // 
@@ -96,23 +96,23 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
             this.TitleLabel.TabIndex = 1;
             this.TitleLabel.Text = "label1";
             // 
-            // label1
+            // artistCaptionLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(98, 48);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(36, 12);
-            this.label1.TabIndex = 2;
-            this.label1.Text = "Artist:";
+            this.artistCaptionLabel.AutoSize = true;
+            this.artistCaptionLabel.Location = new System.Drawing.Point(98, 48);
+            this.artistCaptionLabel.Name = "artistCaptionLabel";
+            this.artistCaptionLabel.Size = new System.Drawing.Size(36, 12);
+            this.artistCaptionLabel.TabIndex = 2;
+            this.artistCaptionLabel.Text = "Artist:";
             // 
-            // label2
+            // albumCaptionLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(98, 70);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(39, 12);
-            this.label2.TabIndex = 3;
-            this.label2.Text = "Album:";
+            this.albumCaptionLabel.AutoSize = true;
+            this.albumCaptionLabel.Location = new System.Drawing.Point(98, 70);
+            this.albumCaptionLabel.Name = "albumCaptionLabel";
+            this.albumCaptionLabel.Size = new System.Drawing.Size(39, 12);
+            this.albumCaptionLabel.TabIndex = 3;
+            this.albumCaptionLabel.Text = "Album:";
             // 
             // ArtistLabel
             // 
@@ -140,10 +140,10 @@ namespace Tordadex.Applications.TweetLive.UserInterface.Controls
             this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.Controls.Add(this.AlbumLabel);
             this.Controls.Add(this.ArtistLabel);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.albumCaptionLabel);
+            this.Controls.Add(this.artistCaptionLabel);
             this.Controls.Add(this.TitleLabel);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.artworkPanel);
             this.MinimumSize = new System.Drawing.Size(380, 100);
             this.Name = "MediaInformationBox";
             this.Size = new System.Drawing.Size(478, 178);
