@@ -160,8 +160,7 @@ namespace Tordadex
         /// <param name="softwareSupportUrl">アプリケーションのサポートURL。</param>
         public static void Initialize(string softwareTitle, string softwareSupportUrl)
         {
-            TextWriter[] writers = new TextWriter[] {};
-            Initialize(softwareTitle, softwareSupportUrl, writers);
+            Initialize(softwareTitle, softwareSupportUrl, new TextWriter[] {});
         }
 
         /// <summary>

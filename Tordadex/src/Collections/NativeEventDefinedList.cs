@@ -118,9 +118,9 @@ namespace Tordadex.Collections
         public override void RemoveAt(int i)
         {
             // Read before the shift, since base.RemoveAt overwrites slot i.
-            T tmpItem = this[i];
+            T removedItem = this[i];
             base.RemoveAt(i);
-            this.ItemRemoved(this, new ItemEventArgs(i, tmpItem));
+            this.ItemRemoved(this, new ItemEventArgs(i, removedItem));
         }
 
         /// <summary>
@@ -138,21 +138,21 @@ namespace Tordadex.Collections
             }
 
             // 削除される前にすべての要素を保存しておく
-            T[] tmpArr = new T[this.Count];
+            T[] removedItems = new T[this.Count];
             // The copy must happen before base.Clear replaces the array, or the removed items are
             // lost.
-            this.CopyTo(tmpArr, 0);
+            this.CopyTo(removedItems, 0);
 
             // 要素を削除する
             base.Clear();
             
             // すべての要素の保存地からItemRemovedイベントを生起する
-            for (int i = 0; i < tmpArr.Length; i++)
+            for (int i = 0; i < removedItems.Length; i++)
             {
                 // Events report each item's original index in ascending order, with the list
                 // already empty, for example indexes 0, 1 and 2 for a three-item list. Handlers
                 // therefore see an empty list and cannot read items back by those indexes.
-                this.ItemRemoved(this, new ItemEventArgs(i, tmpArr[i]));
+                this.ItemRemoved(this, new ItemEventArgs(i, removedItems[i]));
             }
         }
         
